@@ -72,14 +72,14 @@ namespace BRIROREN.Common.Data
         #endregion
         /// <summary>
         /// Loads the database path, database password and GPG path from app settings. A trailing
-        /// backslash is added to the GPG path so file names can be appended to it directly.
+        /// directory separator is added to the GPG path so file names can be appended to it directly.
         /// </summary>
         public static void ReadConfigFile()
         {
             Globals.DBFile = ConfigurationManager.AppSettings["DatabaseFile"];
             Globals.DPx = ConfigurationManager.AppSettings["DBPassword"];
             Globals.GPGPath = ConfigurationManager.AppSettings["GPGPath"];
-            if (!Globals.GPGPath.EndsWith(@"\")) { Globals.GPGPath += @"\"; }
+            if (!Globals.GPGPath.EndsWith(Path.DirectorySeparatorChar.ToString())) { Globals.GPGPath += Path.DirectorySeparatorChar; }
 
             // Opening for read/write checks that the database file is not read-only or locked
             // before any data access. A missing file throws with its path in the message.

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Reflection;
 using BRIROREN.Common.Interface;
-using BRIROREN.ReferenceData;
 
 namespace PaymentConversionTool
 {

@@ -278,7 +278,7 @@ namespace PaymentConversionTool
                     // Any other content is read as plain CSV.
                     if (allLines.Length != 0 && allLines[0] == "-----BEGIN PGP MESSAGE-----")
                     {
-                        int returnCode = RPPHelper.DecryptPaymentFile(ExportFileName, ref allLines);
+                        int returnCode = RPPHelper.DecryptPaymentFile(ExportFileName, out allLines);
                         if (returnCode != 0)
                         {
                             WFormHelper.ErrorDialog($"Decoding Payment File failed with code {returnCode}");

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Common.Data;
 using BRIROREN.Common.Interface;
 using System.Reflection;
 namespace PaymentConversionTool

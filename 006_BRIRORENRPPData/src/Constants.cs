@@ -1,5 +1,4 @@
 using BRIROREN.Common.Interface;
-using BRIROREN.Data.XSD;
 using System;
 using System.IO;
 

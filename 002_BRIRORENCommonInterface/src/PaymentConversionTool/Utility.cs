@@ -58,14 +58,14 @@ namespace PaymentConversionTool
         //GPG
         public static string GPGPath = ""; 
         public const string GPGExe = "gpg.exe";
-        public static string GPGDKey = "<GPG_PASSPHRASE_BASE64>";
+        public static string GPGDKey = "UGN0R3BnVGVzdDIwMjU=";
         public const string GPGPubKeyConf = "mygiro_confidential";
         public const string GPGPubKey = "mygiro_normal";
         public const string GPGDecryptFileCheck = "ImportSECRING.bat";
         public const string GPGHeader = "-----BEGIN PGP MESSAGE-----";
         public const string GPGEncryptCmd = "--recipient {0} --always-trust --armor --yes --output \"{1}\" --encrypt \"{2}\"";
         public const string GPGDecryptCmd = "--recipient {0} --passphrase {1} --always-trust --armor --yes --output \"{2}\" --decrypt \"{3}\"";
-        public static string DKey = "<DATA_KEY_BASE64>";
+        public static string DKey = "VXhLRG5SMXhiUEN5bXZzaw==";
         public static string DPx = "<ENCRYPTED_DB_PASSWORD_BASE64>";
         public const string DGw2 = "<DB_GATEWAY_KEY_BASE64>";
         public const string ConnStr = "UHJvdmlkZXI9TWljcm9zb2Z0LkFDRS5PTEVEQi4xMi4wO0RhdGEgU291cmNlPXswfTtVc2VyIElEPUFkbWluO0pldCBPTEVEQjpFbmNyeXB0IERhdGFiYXNlPVRydWU7SmV0IE9MRURCOkRhdGFiYXNlIFBhc3N3b3JkPXsxfQ==";

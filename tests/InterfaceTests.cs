@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using BRIROREN.Common.Interface;
+using Xunit;
+
+namespace PaymentConversionTool.Tests
+{
+    /// <summary>
+    /// Rules held in 002 (BRIROREN.Common.Interface): the login's password hash and salt, the text
+    /// validators, ToDataTable as the grids bind it, and the JomPAY account number.
+    /// </summary>
+    public class InterfaceTests
+    {
+        [Fact]
+        public void PasswordHash_IsSha256HexOfPasswordThenSalt_AndOnlyTheSamePasswordAndSaltMatch()
+        {
+            // SHA-256 of "abc": the password comes first, then the salt.
+            Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad",
+                Utility.CreatePasswordHash("ab", "c"));
+
+            // As AddUser stores it and UserLogin checks it: 8 random bytes as base64.
+            string salt = Utility.CreateSalt(8);
+            string otherSalt = Utility.CreateSalt(8);
+            Assert.Equal(8, Convert.FromBase64String(salt).Length);
+            Assert.NotEqual(salt, otherSalt);
+
+            string stored = Utility.CreatePasswordHash("Secret#1", salt);
+            Assert.Equal(stored, Utility.CreatePasswordHash("Secret#1", salt));
+            Assert.NotEqual(stored, Utility.CreatePasswordHash("secret#1", salt));
+            Assert.NotEqual(stored, Utility.CreatePasswordHash("Secret#1", otherSalt));
+        }
+
+        [Theory]
+        [InlineData("Alpha", "AbcXyz", true)]
+        [InlineData("Alpha", "Abc1", false)]
+        [InlineData("Alphanumeric", "Lot 12 Jalan 3", true)]
+        [InlineData("Alphanumeric", "Lot-12", false)]
+        [InlineData("Special", "Lot 5, Jln. O'Neil (A-1) + 2\\3", true)]
+        [InlineData("Special", "a@b", false)]
+        [InlineData("Type2", "AB-12/3+'", true)]
+        [InlineData("Type2", "AB 12", false)]
+        [InlineData("Type2", "AB\\12", false)]
+        [InlineData("Email", "john.doe@mail.com.my", true)]
+        [InlineData("Email", "john@mail", false)]
+        [InlineData("Email", "john doe@mail.com", false)]
+        [InlineData("Numeric", "0123456789", true)]
+        [InlineData("Numeric", "12.50", false)]
+        public void TextValidators_AcceptOnlyTheirCharacterSets(string validator, string text, bool expected)
+        {
+            Dictionary<string, Func<string, bool>> validators = new Dictionary<string, Func<string, bool>>
+            {
+                { "Alpha", Utility.IsAlpha },
+                { "Alphanumeric", Utility.IsAlphanumeric },
+                { "Special", Utility.IsAlphanumericWithSpecialChars },
+                { "Type2", Utility.IsAlphanumericWithSpecialCharsType2 },
+                { "Email", Utility.IsValidEmail },
+                { "Numeric", Utility.IsNumeric },
+            };
+
+            Assert.Equal(expected, validators[validator](text));
+        }
+
+        [Fact]
+        public void ToDataTable_KeepsDeclarationOrder_UnwrapsNullables_AndWritesNullsAsDBNull()
+        {
+            List<BankHolidayImport> rows = new List<BankHolidayImport>
+            {
+                new BankHolidayImport { HolidayDate = new DateTime(2024, 8, 31), HolidayName = "Merdeka" },
+                new BankHolidayImport { HolidayName = "Invalid", Import = false, ImportDate = new DateTime(2024, 1, 2) },
+            };
+
+            DataTable tb = rows.ToDataTable();
+
+            // The import grid toggles the tick on column 0 and looks the other columns up by name.
+            Assert.Equal(new[] { "Import", "HolidayDate", "HolidayName", "ImportStatus", "ImportFileName", "ImportDate",
+                    "ImportBy", "RowStatus", "CreatedDate", "CreatedBy", "UpdatedDate", "UpdateBy" },
+                tb.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
+            Assert.Equal(typeof(DateTime), tb.Columns["ImportDate"].DataType);
+            Assert.Equal(typeof(bool), tb.Columns["Import"].DataType);
+
+            Assert.Equal(2, tb.Rows.Count);
+            Assert.Equal(true, tb.Rows[0]["Import"]);
+            Assert.Equal("", tb.Rows[0]["ImportStatus"]);
+            Assert.Equal(new DateTime(2024, 8, 31), tb.Rows[0]["HolidayDate"]);
+            Assert.Equal(DBNull.Value, tb.Rows[0]["ImportDate"]);
+            Assert.Equal(DBNull.Value, tb.Rows[0]["ImportFileName"]);
+            Assert.Equal(false, tb.Rows[1]["Import"]);
+            Assert.Equal(new DateTime(2024, 1, 2), tb.Rows[1]["ImportDate"]);
+        }
+
+        [Theory]
+        [InlineData("514-0123-4567", "1401234567")]
+        [InlineData("12 3456", "123456")]
+        [InlineData(null, null)]
+        public void GetJompayAccountNumber_KeepsDigits_AndAtMostTheLastTen(string stored, string expected)
+        {
+            CompanyProfile company = new CompanyProfile { AccountNumber = stored };
+
+            Assert.Equal(expected, company.GetJompayAccountNumber(company.AccountNumber));
+            // Pure: the login swaps the two numbers itself.
+            Assert.Equal(stored, company.AccountNumber);
+        }
+    }
+}

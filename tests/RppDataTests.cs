@@ -449,6 +449,7 @@ namespace PaymentConversionTool.Tests
                 Assert.Equal(0, RPPHelper.DecryptPaymentFile(encrypted, out lines));
                 Assert.Equal(File.ReadAllLines(plain), lines);
                 Assert.False(File.Exists("tmp.out"));
+                Assert.Contains(CommonHelper.GetAuditLog(), a => a.Action == "Decrypt" && a.Description == "Decrypt Payment file " + encrypted);
 
                 try
                 {

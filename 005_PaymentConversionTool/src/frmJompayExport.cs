@@ -211,7 +211,8 @@ namespace PaymentConversionTool
                             // return leaves the batch identified by guidID without an export
                             // record.
                             jmtp.UpdateExported(guidID, jompPayment);
-               
+                            WFormHelper.SetJompayStatusLabel(this, "Payment data exported to " + Path.GetFileName(exportFilename));
+
 
                             if (Globals.ActiveCompany.EncryptExportFile)
                             {

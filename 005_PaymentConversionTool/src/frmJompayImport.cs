@@ -560,11 +560,13 @@ namespace PaymentConversionTool
                             {
                                 rec.BillerName = rb.BillerName;
                                 rec.ImportStatus = string.Format(ErrAmountExceedMax, amt.ToString("N2"), biltp);
+                                rec.Import = false;
                             }
                             else if (!CommonHelper.ValidatePaymentLowerAmount(rec.Amount, rb, out amt, out biltp))
                             {
                                 rec.BillerName = rb.BillerName;
                                 rec.ImportStatus = string.Format(ErrAmountLessMin, amt.ToString("N2"), biltp);
+                                rec.Import = false;
                             }
                             else
                             {

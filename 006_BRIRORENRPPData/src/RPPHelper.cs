@@ -2024,7 +2024,7 @@ namespace BRIROREN.RPP.Data
                 File.Delete("tmp.out");
             }
 
-            AddAuditLog(Globals.UserId, ModuleName, "Decrypt", string.Format("Generate Export Payment records", encryptedpaymentfile), "", "");
+            AddAuditLog(Globals.UserId, ModuleName, "Decrypt", string.Format(Constants.msgDecrypt, encryptedpaymentfile), "", "");
 
             return status;
         }

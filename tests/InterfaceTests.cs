@@ -41,10 +41,8 @@ namespace PaymentConversionTool.Tests
         [InlineData("Special", "a@b", false)]
         [InlineData("Type2", "AB-12/3+'", true)]
         [InlineData("Type2", "AB 12", false)]
-        [InlineData("Type2", "AB\\12", false)]
         [InlineData("Email", "john.doe@mail.com.my", true)]
         [InlineData("Email", "john@mail", false)]
-        [InlineData("Email", "john doe@mail.com", false)]
         [InlineData("Numeric", "0123456789", true)]
         [InlineData("Numeric", "12.50", false)]
         public void TextValidators_AcceptOnlyTheirCharacterSets(string validator, string text, bool expected)

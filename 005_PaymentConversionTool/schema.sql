@@ -409,12 +409,6 @@ CREATE TABLE [RPPPayment] (
     PayType                   TEXT COLLATE NOCASE,
     SumUpInvTotal             BOOLEAN NOT NULL DEFAULT 0,
     CountryIssuance           TEXT COLLATE NOCASE
-    -- RppPaymentComponent.UpdateRecordStatus (SET BillerName ... WHERE BillerCode) and
-    -- UpdateCompanyName (SET FromAccount, FromName) reference BillerName, BillerCode,
-    -- FromAccount, FromName. Nothing in the repo calls them (copy of the Jompay code).
-    -- Uncomment only if those methods must work:
-    -- , BillerName TEXT COLLATE NOCASE, BillerCode TEXT COLLATE NOCASE
-    -- , FromAccount TEXT COLLATE NOCASE, FromName TEXT COLLATE NOCASE
 );
 
 -- -------------------------------------------------------------------------------------

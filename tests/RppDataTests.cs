@@ -125,6 +125,29 @@ namespace PaymentConversionTool.Tests
         }
 
         [Fact]
+        public void DuitNowTransfers_StatusIsSetByAccountNumber_AndCompanyNameByIds()
+        {
+            RppPayment first = Transfer("ACCT", "1122334455", 1m);
+            RppPayment second = Transfer("ACCT", "1122334455", 2m);
+            RppPayment third = Transfer("ACCT", "9988776655", 3m);
+            foreach (RppPayment p in new[] { first, second, third }) Assert.True(RPPHelper.AddDuitNowTransfer(p).Success);
+            RppPaymentComponent component = new RppPaymentComponent();
+
+            ApiResponse resp = component.UpdateRecordStatus(new JompayPayment { BillerCode = "1122334455", BillerName = "CIMB Bank",
+                RowStatus = "U", UpdatedBy = "user1", UpdatedDate = DateTime.Now }, true);
+            Assert.True(resp.Success, resp.Message);
+            Assert.Equal("2 Record Updated", resp.Message);
+            Assert.Equal(new[] { "U CIMB Bank", "U CIMB Bank", "A Maybank" },
+                RPPHelper.GetDuitNowTransfers().OrderBy(p => p.Id).Select(p => p.RowStatus + " " + p.BankName));
+
+            resp = component.UpdateCompanyName(first.Id + "," + third.Id, new JompayPayment { FromName = "New Name Sdn Bhd", UpdatedBy = "user1", UpdatedDate = DateTime.Now });
+            Assert.True(resp.Success, resp.Message);
+            Assert.Equal(new[] { second.Id }, RPPHelper.GetDuitNowTransfers().Select(p => p.Id));
+            Globals.ActiveCompany.CompanyName = "New Name Sdn Bhd";
+            Assert.Equal(new[] { first.Id, third.Id }, RPPHelper.GetDuitNowTransfers().OrderBy(p => p.Id).Select(p => p.Id));
+        }
+
+        [Fact]
         public void DeleteAll_EmptiesEachTable_AndRestartsItsIds()
         {
             Assert.True(RPPHelper.AddDuitNowTransfer(Transfer("ACCT", "1", 1m)).Success);

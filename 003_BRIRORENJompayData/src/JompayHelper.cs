@@ -772,14 +772,14 @@ namespace BRIROREN.Jompay.Data
             {
                 while (result.Length < padlength)
                 {
-                    result = string.Format(result + " ");
+                    result = result + " ";
                 }
             }
             else
             {
                 while (result.Length < padlength)
                 {
-                    result = string.Format(" " + result);
+                    result = " " + result;
                 }
             }
             return result;

@@ -576,9 +576,9 @@ namespace BRIROREN.RPP.Data
             {
                 OleDbCommand dbCommand = oleConn.CreateCommand();
                 oleConn.Open();
-                // A null list is treated as empty. Splitting "" still yields one empty id, so the
-                // IN list always has at least one placeholder.
-                List<string> ids = (idlist ?? "").Split(',').Select(s => s.Trim().Trim('\'')).ToList();
+                // A null list is treated as empty. Empty ids (from an empty list or a doubled or
+                // trailing comma) are dropped, so an empty list leaves "IN ()".
+                List<string> ids = (idlist ?? "").Split(',').Select(s => s.Trim().Trim('\'')).Where(s => s != "").ToList();
                 // One ? is made per id, so the parameter count always equals the placeholder
                 // count. For example, three ids give "?, ?, ?".
                 string placeHolders = string.Join(", ", ids.Select(s => "?"));

@@ -482,10 +482,10 @@ namespace BRIROREN.RPP.Data
 
                     List<string> placeholders = new List<string>();
                     // For example, "1, '2'" gives "ID IN (?, ?)" with the values "1" and "2",
-                    // because spaces and single quotes are trimmed off each part. A null or empty
-                    // list still yields one empty-string parameter, which matches nothing, so the
-                    // result is "Record not found".
-                    foreach (string part in (idlist ?? string.Empty).Split(','))
+                    // because spaces and single quotes are trimmed off each part. Empty parts (from
+                    // a null or empty list or a doubled or trailing comma) are skipped, so an empty
+                    // list leaves "IN ()".
+                    foreach (string part in (idlist ?? string.Empty).Split(',').Where(p => p.Trim().Trim('\'') != ""))
                     {
                         placeholders.Add("?");
                         // The names are labels only; the order of adding decides which "?" each

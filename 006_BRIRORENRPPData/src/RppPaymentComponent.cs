@@ -685,8 +685,8 @@ namespace BRIROREN.RPP.Data
         }
 
         /// <summary>
-        /// Updates the status, and optionally the biller name, of the rows whose BillerCode equals
-        /// _rec.BillerCode.
+        /// Updates the status, and optionally the bank name, of the rows whose AccountNumber equals
+        /// _rec.BillerCode; the bank name is taken from _rec.BillerName.
         /// </summary>
         public ApiResponse UpdateRecordStatus(JompayPayment _rec, bool updateBillerName = false)
         {
@@ -698,23 +698,23 @@ namespace BRIROREN.RPP.Data
                 OleDbCommand cmd = conn.CreateCommand();
                 conn.Open();
 
-                // When updateBillerName is true, BillerName comes first in both this list and the
+                // When updateBillerName is true, BankName comes first in both this list and the
                 // parameter order. The two must change together.
                 string strRecFld = "RowStatus, UpdatedDate, UpdatedBy";
                 if (updateBillerName)
                 {
-                    strRecFld = "BillerName, RowStatus, UpdatedDate, UpdatedBy";
+                    strRecFld = "BankName, RowStatus, UpdatedDate, UpdatedBy";
                 }
 
                 var sqlformat = Utility.GetSqlFormat(strRecFld);
                 // The @Id parameter is bound last, after the SET values, and is matched against
-                // BillerCode rather than the numeric Id.
-                string query = string.Format(@"UPDATE {0} SET {1} Where BillerCode=@Id", TableName, sqlformat);
+                // AccountNumber rather than the numeric Id.
+                string query = string.Format(@"UPDATE {0} SET {1} Where AccountNumber=@Id", TableName, sqlformat);
                 cmd.CommandText = query;
 
                 if (updateBillerName)
                 {
-                    cmd.Parameters.AddWithValue("@BillerName", Utility.NullString(_rec.BillerName));
+                    cmd.Parameters.AddWithValue("@BankName", Utility.NullString(_rec.BillerName));
                 }
 
                 cmd.Parameters.AddWithValue("@RowStatus", Utility.NullString(_rec.RowStatus));
@@ -754,7 +754,7 @@ namespace BRIROREN.RPP.Data
         }
 
         /// <summary>
-        /// Writes the same sender account, sender name and updater onto every row in the
+        /// Writes the same company name (_rec.FromName) and updater onto every row in the
         /// comma-separated id list.
         /// </summary>
         public ApiResponse UpdateCompanyName(string _reclist, JompayPayment _rec)
@@ -767,8 +767,8 @@ namespace BRIROREN.RPP.Data
                 OleDbCommand cmd = conn.CreateCommand();
                 conn.Open();
 
-                // The order of these columns fixes the order of the four parameters added below.
-                string strRecFld = "FromAccount, FromName, UpdatedDate, UpdatedBy";
+                // The order of these columns fixes the order of the three parameters added below.
+                string strRecFld = "CompanyName, UpdatedDate, UpdatedBy";
                 var sqlformat = Utility.GetSqlFormat(strRecFld);
                 // The id list is passed through ToIdList so that only numbers are placed into the
                 // IN clause. If that list comes out empty, the statement ends as "IN ()" and the
@@ -776,8 +776,7 @@ namespace BRIROREN.RPP.Data
                 string query = string.Format(@"UPDATE {0} SET {1} Where ID in ({2})", TableName, sqlformat, ToIdList(_reclist));
                 cmd.CommandText = query;
 
-                cmd.Parameters.AddWithValue("@FromAccount", Utility.NullString(_rec.FromAccount));
-                cmd.Parameters.AddWithValue("@FromName", Utility.NullString(_rec.FromName));
+                cmd.Parameters.AddWithValue("@CompanyName", Utility.NullString(_rec.FromName));
                 cmd.Parameters.AddWithValue("@UpdatedDate", Utility.NullString(_rec.UpdatedDate));
                 cmd.Parameters.AddWithValue("@UpdatedBy", Utility.NullString(_rec.UpdatedBy));
 

@@ -117,6 +117,7 @@ namespace PaymentConversionTool.Tests
                 Bank[] banks = CommonHelper.GetBanks().Where(b => b.BIC != "").ToArray();
                 Assert.Equal(new[] { "CIBBMYKL", "MBBEMYKL", "PBBEMYKL", "RHBBMYKL" }, banks.Select(b => b.BIC).OrderBy(b => b));
                 Assert.All(banks, b => Assert.Equal("admin", b.ImportBy));
+                Assert.Equal(new[] { true, true, true, false }, banks.OrderBy(b => b.BIC).Select(b => b.UsedByRPP));
                 Assert.Equal(new[] { "M0000001/P001", "M0000001/P002", "M0000002/P001" },
                     CommonHelper.GetMerchantProducts().Select(m => m.MerchantCode + "/" + m.ProductCode).OrderBy(m => m));
                 Assert.Equal("Real time debit", CommonHelper.GetMerchantProducts().Single(m => m.ProductCode == "P002").ServiceSubscribed);
@@ -162,6 +163,18 @@ namespace PaymentConversionTool.Tests
                 Assert.Equal(true, row.Cells["Import"].Value);
                 Assert.Equal(new[] { "Import BIC Data?" }, driver.Messages);
             });
+        }
+
+        [Fact]
+        public void ImportHelper_AFileWithoutAHeader_ReadsTheFirstRowAsARecord()
+        {
+            string file = Path.Combine(dir, "merchant-noheader.csv");
+            File.WriteAllLines(file, new[] { "02|201901012345|M0000001|ACME UTILITIES SDN BHD|P001|MONTHLY BILL|Consent decoupled|MBBEMYKL|Active|Active",
+                "02|201901012345|M0000001|ACME UTILITIES SDN BHD|P002|TOP UP|Real time debit|MBBEMYKL|Active|Active" });
+
+            List<MerchantProductImport> read = Common.ImportHelper.GetCSVRecords<MerchantProductImport, MerchantProductImportMap>(file, false, "|");
+
+            Assert.Equal(new[] { "M0000001/P001", "M0000001/P002" }, read.Select(r => r.MerchantCode + "/" + r.ProductCode));
         }
 
         [Fact]

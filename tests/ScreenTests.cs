@@ -108,8 +108,10 @@ namespace PaymentConversionTool.Tests
             Assert.Equal(new[] { "Invalid file header." }, Column(payments, "ImportStatus"));
             Assert.False(Ctl<Button>(f, "btnImportPayment").Enabled);
 
-            OpenFile(f, "btnOpenBillerFile_Click", "Biller Code\tBiller Name\tBiller Limit\tMinimum Payment Amount", "5454\tTNB\t100\t1", "4200\tSYABAS BHD\t5000\t1");
-            Assert.Equal(new[] { "Biller code already exist.", "Ready to import." }, Column(billers, "ImportStatus"));
+            // A code given twice in the file is taken once, like a stored one.
+            OpenFile(f, "btnOpenBillerFile_Click", "Biller Code\tBiller Name\tBiller Limit\tMinimum Payment Amount", "5454\tTNB\t100\t1", "4200\tSYABAS BHD\t5000\t1", "4200\tSYABAS\t5000\t1");
+            Assert.Equal(new[] { "Biller code already exist.", "Ready to import.", "Biller code already exist." }, Column(billers, "ImportStatus"));
+            Assert.Equal(new object[] { false, true, false }, Column(billers, "Import"));
 
             OpenFile(f, "btnOpenPaymentFile_Click", "Biller Code\tBiller Name\tAmount\tRRN\tRRN2",
                 "1111\tNOBODY\t10\tR0\t", "5454\tTNB\t10\tR1\tX", "5454\tTNB\t11\tR1\tX", "5454\tTNB\t30000.01\tR2\t", "5454\tTNB\t0.50\tR3\t", "5454\tTNB\t20\tR4\t");

@@ -305,6 +305,7 @@ namespace PaymentConversionTool
                         {
                             BIC = r.BIC,
                             BankName = r.BankName,
+                            UsedByRPP = "True".Equals(r.UsedByRpp),
                             ImportFileName = r.ImportFileName,
                             ImportFileDate = dtNow,
                             ImportBy = Globals.UserId,

@@ -306,6 +306,9 @@ namespace PaymentConversionTool
             int valid = 0;
             if (reclist != null)
             {
+                // Codes already marked ready in this pass, so a code given twice in the file is
+                // taken once.
+                List<string> bbr = new List<string>();
                 foreach (JompayBillerImport rec in reclist)
                 {
                     // Rows with an empty code are left untouched, so they keep whatever status and
@@ -316,13 +319,14 @@ namespace PaymentConversionTool
                         // and the re-check after an edit compare against the billers stored at
                         // that moment.
                         JompayBiller dup = BillerRecordList.FirstOrDefault(c => c.BillerCode == rec.BillerCode);
-                        if (dup != null)
+                        if (dup != null || bbr.IndexOf(rec.BillerCode) >= 0)
                         {
                             rec.ImportStatus = ErrBillerCodeExist;
                             rec.Import = false;
                         }
                         else
                         {
+                            bbr.Add(rec.BillerCode);
                             rec.Import = true;
                             rec.ImportStatus = MsgReadyImport;
                             valid++;
@@ -497,6 +501,8 @@ namespace PaymentConversionTool
                 catch(Exception ex)
                 {
                     logger.LogException(ex, MethodBase.GetCurrentMethod().Name);
+                    // The row stays in the grid, unticked, so the import does not drop it unseen.
+                    ImportPaymentList.Add(new JompayPaymentImport { Id = id++, ImportStatus = string.Format("Invalid data at line {0}.", hdrcount) });
                 }
             }
             return CheckValidBiller(ImportPaymentList);
@@ -520,7 +526,7 @@ namespace PaymentConversionTool
                     if (!string.IsNullOrEmpty(rec.BillerCode))
                     {
                         dup = false;
-                        string chkstr = string.Format("{0}{1}{2}", rec.BillerCode, rec.RRN1, rec.RRN2);
+                        string chkstr = string.Format("{0}\t{1}\t{2}", rec.BillerCode, rec.RRN1, rec.RRN2);
                         // The first row with a given key is accepted and every later one is
                         // flagged. bbr is rebuilt on each call, so after an edit all rows are
                         // judged again in file order.

@@ -120,7 +120,7 @@ namespace PaymentConversionTool.UI
             // The default is set before Text so the box starts out showing it.
             this.defaultText = "0";
             this.Text = this.defaultText;
-            this.ReadOnlyChanged += NumericTextBox_Enter;
+            this.Enter += NumericTextBox_Enter;
         }
 
         private void NumericTextBox_Enter(object sender, EventArgs e)
@@ -185,6 +185,7 @@ namespace PaymentConversionTool.UI
 
             //reject otherwise
             e.Handled = true;
+            OnKeyRejected(new KeyRejectedEventArgs((Keys)e.KeyChar));
         }
 
         #endregion

@@ -64,12 +64,14 @@ namespace PaymentConversionTool.Common
             {
                 csv.Context.RegisterClassMap<TMap>();
 
-                // Read and ReadHeader consume the first row as the header, then GetRecords reads
-                // all remaining rows, so the loop body runs at most once.
+                // Read takes the first row: with a header ReadHeader consumes it, without one it is
+                // the first record. GetRecords then reads all remaining rows, so the loop body
+                // runs at most once.
                 while (csv.Read())
                 {
-                    var header = csv.ReadHeader();
-                    recs = csv.GetRecords<T>().ToList<T>();
+                    var header = hasHeader && csv.ReadHeader();
+                    recs = hasHeader ? new List<T>() : new List<T> { csv.GetRecord<T>() };
+                    recs.AddRange(csv.GetRecords<T>());
                 }
             }
             return recs ?? null;

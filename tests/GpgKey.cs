@@ -20,6 +20,20 @@ namespace PaymentConversionTool.Tests
             Environment.SetEnvironmentVariable("GNUPGHOME", home.Value);
         }
 
+        /// <summary>
+        /// A gpg.exe in dir/gpg that runs the given shell lines, then the gpg stand-in with the
+        /// program's arguments and standard input. Returns that folder as GPGPath takes it.
+        /// </summary>
+        public static string Wrapped(string dir, string lines)
+        {
+            string gpgDir = Path.Combine(dir, "gpg"), exe = Path.Combine(gpgDir, "gpg.exe");
+            string stub = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["GPGPath"], "gpg.exe"));
+            Directory.CreateDirectory(gpgDir);
+            File.WriteAllText(exe, "#!/bin/sh\n" + lines + "\nexec \"" + stub + "\" \"$@\"\n");
+            Process.Start(new ProcessStartInfo("chmod", "+x \"" + exe + "\"") { UseShellExecute = false }).WaitForExit();
+            return gpgDir + Path.DirectorySeparatorChar;
+        }
+
         static string Make()
         {
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gnupg");

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using BRIROREN.Common.Interface;
 using Xunit;
@@ -9,7 +11,8 @@ namespace PaymentConversionTool.Tests
 {
     /// <summary>
     /// Rules held in 002 (BRIROREN.Common.Interface): the login's password hash and salt, the text
-    /// validators, ToDataTable as the grids bind it, and the JomPAY account number.
+    /// validators, ToDataTable as the grids bind it, the JomPAY account number, and the decryption
+    /// of an exported file through gpg.
     /// </summary>
     public class InterfaceTests
     {
@@ -99,6 +102,32 @@ namespace PaymentConversionTool.Tests
             Assert.Equal(expected, company.GetJompayAccountNumber(company.AccountNumber));
             // Pure: the login swaps the two numbers itself.
             Assert.Equal(stored, company.AccountNumber);
+        }
+
+        [Fact]
+        public void GPGDecryptFile_GivesGpgThePassphraseOnStandardInput_NotOnItsCommandLine()
+        {
+            GpgKey.Ensure();
+            string dir = Path.Combine(Path.GetTempPath(), "pct-gpg-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string plain = Path.Combine(dir, "RDB.txt"), encrypted = Path.Combine(dir, "RDB.csv"), output = Path.Combine(dir, "tmp.out"), args = Path.Combine(dir, "args");
+                File.WriteAllText(plain, "1|M001|P01|75.25\n");
+                // The gpg stand-in, writing down the command line it is given (as a process list shows it).
+                string gpg = GpgKey.Wrapped(dir, "echo \"$@\" > \"" + args + "\"") + Globals.GPGExe;
+                Process.Start(new ProcessStartInfo(gpg, string.Format(Globals.GPGEncryptCmd, Globals.GPGPubKey, encrypted, plain)) { UseShellExecute = false }).WaitForExit();
+
+                string message;
+                Assert.Equal(0, Utility.GPGDecryptFile(gpg, encrypted, output, Globals.GPGPubKey, Globals.GPGDKey, out message));
+                Assert.Equal("1|M001|P01|75.25\n", File.ReadAllText(output));
+                Assert.Contains("--decrypt", File.ReadAllText(args));
+                Assert.DoesNotContain(Utility.Base64Decode(Globals.GPGDKey), File.ReadAllText(args));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

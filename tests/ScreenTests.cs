@@ -280,6 +280,76 @@ namespace PaymentConversionTool.Tests
         }
 
         [Fact]
+        public void DuitNowExport_Encrypted_WhenGpgIsMissingOrFails_WritesNoFile_MarksNoRow_AndReportsNoExport()
+        {
+            Login(encrypt: true);
+            Assert.True(RPPHelper.AddDuitNowTransfer(Transfer(1234.5m)).Success);
+            Assert.True(RPPHelper.AddConsentRegistration(NewConsent()).Success);
+            Assert.True(RPPHelper.AddAutoDebitPayment(NewAutodebit(75.25m)).Success);
+            frmRppExport f = Show(new frmRppExport());
+            driver.FileName = Path.Combine(dir, "chosen.txt");
+            string gpgPath = Globals.GPGPath, missing = Path.Combine(dir, "nogpg") + Path.DirectorySeparatorChar;
+            try
+            {
+                Globals.GPGPath = missing;
+                TestDb.InDir(dir, () => Invoke(f, "btnExportRpp_Click"));
+                // A gpg that ends with an error, as without the recipient's key.
+                Globals.GPGPath = GpgKey.Wrapped(dir, "exit 2");
+                TestDb.InDir(dir, () =>
+                {
+                    foreach (string handler in new[] { "btnExportRpp_Click", "btnExportConsent_Click", "btnExportAutodebit_Click" }) Invoke(f, handler);
+                });
+            }
+            finally
+            {
+                Globals.GPGPath = gpgPath;
+            }
+
+            string failed = "Encrypt file failed with Exit Code 2", none = "No record exported.";
+            Assert.Equal(new[] { "File not found : " + missing + "gpg.exe", none, failed, none, failed, none, failed, none }, driver.Messages);
+            Assert.Empty(Directory.GetFiles(dir, "*.csv"));
+            Assert.Equal(new[] { "A", "A", "A" }, new[] { RPPHelper.GetDuitNowTransfers().Single().RowStatus,
+                RPPHelper.GetConsentRegistrations().Single().RowStatus, RPPHelper.GetAutoDebitPayments().Single().RowStatus });
+        }
+
+        [Fact]
+        public void JompayAndDuitNowExport_Encrypted_WaitForAGpgThatTakesOverFiveSeconds()
+        {
+            Login(encrypt: true);
+            Assert.True(JompayHelper.AddPayment(Payment("5454", 235.80m, "220012345678")).Success);
+            Assert.True(RPPHelper.AddDuitNowTransfer(Transfer(1234.5m)).Success);
+            frmJompayExport jompay = Child<frmJompayExport>(new FrmJompayMain(), "mnuExport_Click");
+            frmRppExport rpp = Show(new frmRppExport());
+            string gpgPath = Globals.GPGPath, upload = Path.Combine(dir, "JOM-upload.txt");
+            try
+            {
+                // As gpg does when another gpg holds the key ring: a notice, then a wait.
+                Globals.GPGPath = GpgKey.Wrapped(dir, "echo 'gpg: waiting for lock' >&2; sleep 6");
+                TestDb.InDir(dir, () =>
+                {
+                    driver.FileName = upload;
+                    Invoke(jompay, "btnExportJompay_Click");
+                    driver.FileName = Path.Combine(dir, "chosen.txt");
+                    Invoke(rpp, "btnExportRpp_Click");
+                });
+            }
+            finally
+            {
+                Globals.GPGPath = gpgPath;
+            }
+
+            string transfers = Directory.GetFiles(dir, "RPP*.csv").Single();
+            Assert.Equal(new[] { upload, transfers }.Select(p => "Payment data exported to encrypted file \r\n" + p), driver.Messages);
+            Assert.False(File.Exists(Path.Combine(dir, "tmp.export")));
+            TestDb.InDir(dir, () =>
+            {
+                Assert.StartsWith("01", ReadExport(upload, true)[0]);
+                Assert.Equal("0|01|M|1|payments@example.com", ReadExport(transfers, true)[0]);
+            });
+            Assert.Equal("U", RPPHelper.GetDuitNowTransfers().Single().RowStatus);
+        }
+
+        [Fact]
         public void AutoDebitReport_FromTheDatabase_AndFromAnEncryptedOrPlainExportedFile_ShowsRowsHeaderFooterAndTotalInWords()
         {
             Login(encrypt: true);
@@ -331,16 +401,14 @@ namespace PaymentConversionTool.Tests
         private static string[] Parameters(string file)
         {
             return new[] { "CompanyName: " + TestDb.Company, "ApplicantEmail: payments@example.com",
-                "TotalInWords: One Hundred Ringgit Malaysia Only", "ValueDate: " + ValueDate,
+                "TotalInWords: One Hundred Ringgit Malaysia Only", "LogoFilename: ", "ValueDate: " + ValueDate,
                 "CustomFooter: Thank you.", "Filename: Filename : " + Path.GetFileName(file), "TotalTransaction: 2",
                 "TotalPaymentAmount: " + 100m.ToString("0.00"), "MerchantID: M001" };
         }
 
         private static string[] ReportParameters(frmAutodebitReport f)
         {
-            // LogoFilename is left out: with no logo set it keeps the value last given to the shared
-            // value object.
-            return Viewer(f).Controls.OfType<TextBox>().Single().Lines.Where(l => l != "" && !l.StartsWith("LogoFilename:")).ToArray();
+            return Viewer(f).Controls.OfType<TextBox>().Single().Lines.Where(l => l != "").ToArray();
         }
 
         private static DataGridView ReportGrid(frmAutodebitReport f)

@@ -8,7 +8,7 @@ namespace PaymentConversionTool
 		private const string GPGPath = "D:\\GNUPGHome\\";
 		private const string GPGExe = "gpg.exe";
 		private const string GPGEncryptCmd = "--recipient {0} --always-trust --armor --yes --output \"{1}\" --encrypt \"{2}\"";
-		private const string GPGDecryptCmd = "--recipient {0} --passphrase {1} --always-trust --armor --yes --output \"{2}\" --decrypt \"{3}\"";
+		private const string GPGDecryptCmd = "--recipient {0} --passphrase-fd 0 --always-trust --armor --yes --output \"{1}\" --decrypt \"{2}\"";
 		private const string GPGImportCmd = "--import {0}";
 		/// <summary>
 		/// Encrypts TmpFileName for recipient enckey and writes armored output to exportFilename,
@@ -29,8 +29,6 @@ namespace PaymentConversionTool
 			processStartInfo.FileName = text;
 			processStartInfo.Arguments = string.Format("--recipient {0} --always-trust --armor --yes --output \"{1}\" --encrypt \"{2}\"", QuoteArgument(enckey), EscapeArgument(exportFilename), EscapeArgument(TmpFileName));
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
-			// Waits at most five seconds before the streams are read.
-			process.WaitForExit(5000);
 			// Standard error is read fully before standard output. Lines are joined with no
 			// separator, so the result is one run of text.
 			while (!process.StandardError.EndOfStream)
@@ -45,12 +43,14 @@ namespace PaymentConversionTool
 				System.Diagnostics.Debug.WriteLine(text4);
 				text2 += text4;
 			}
+			process.WaitForExit();
 			dictionary[process.ExitCode] = text2;
+			process.Dispose();
 			return dictionary;
 		}
 		/// <summary>
-		/// Decrypts TmpFileName into exportFilename. The passphrase is passed as a quoted
-		/// command-line argument. The result has the same single-entry shape as the encrypt method.
+		/// Decrypts TmpFileName into exportFilename. The passphrase is written to gpg's standard
+		/// input, not the command line. The result has the same single-entry shape as the encrypt method.
 		/// </summary>
 		public static System.Collections.Generic.Dictionary<int, string> GPGDecryptFile(string TmpFileName, string exportFilename, string enckey, string passwd)
 		{
@@ -64,15 +64,16 @@ namespace PaymentConversionTool
 			processStartInfo.CreateNoWindow = true;
 			processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			processStartInfo.FileName = text;
-			processStartInfo.Arguments = string.Format("--recipient {0} --passphrase {1} --always-trust --armor --yes --output \"{2}\" --decrypt \"{3}\"", new object[]
+			processStartInfo.RedirectStandardInput = true;
+			processStartInfo.Arguments = string.Format("--recipient {0} --passphrase-fd 0 --always-trust --armor --yes --output \"{1}\" --decrypt \"{2}\"", new object[]
 			{
 				QuoteArgument(enckey),
-				QuoteArgument(passwd),
 				EscapeArgument(exportFilename),
 				EscapeArgument(TmpFileName)
 			});
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
-			process.WaitForExit(5000);
+			process.StandardInput.WriteLine(passwd);
+			process.StandardInput.Close();
 			while (!process.StandardError.EndOfStream)
 			{
 				string text3 = process.StandardError.ReadLine();
@@ -85,7 +86,9 @@ namespace PaymentConversionTool
 				System.Diagnostics.Debug.WriteLine(text4);
 				text2 += text4;
 			}
+			process.WaitForExit();
 			dictionary[process.ExitCode] = text2;
+			process.Dispose();
 			return dictionary;
 		}
 		/// <summary>
@@ -106,7 +109,6 @@ namespace PaymentConversionTool
 			processStartInfo.FileName = text;
 			processStartInfo.Arguments = string.Format("--import {0}", QuoteArgument(keyringFileName));
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
-			process.WaitForExit(5000);
 			while (!process.StandardError.EndOfStream)
 			{
 				string text3 = process.StandardError.ReadLine();
@@ -119,7 +121,9 @@ namespace PaymentConversionTool
 				System.Diagnostics.Debug.WriteLine(text4);
 				text2 += text4;
 			}
+			process.WaitForExit();
 			dictionary[process.ExitCode] = text2;
+			process.Dispose();
 			return dictionary;
 		}
 		/// <summary>

@@ -197,9 +197,11 @@ namespace PaymentConversionTool
                 if (!string.IsNullOrEmpty(rptLogoFile) && File.Exists(rptLogoFile)) rptCompanyLogo = true;
                 paramField = paramFields["LogoFilename"];
                 // The logo path is set only when the standard header is turned off and the
-                // configured logo file exists on disk.
+                // configured logo file exists on disk; otherwise the parameter gets an empty string.
                 if (!rptStdHeader && rptCompanyLogo)
                     paramValue.Value = rptLogoFile;
+                else
+                    paramValue.Value = "";
                 paramValues = paramField.CurrentValues;
                 paramValues.Clear();
                 paramValues.Add(paramValue);
@@ -390,6 +392,7 @@ namespace PaymentConversionTool
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing) objRpt?.Close();
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -180,14 +180,16 @@ namespace PaymentConversionTool
                                 File.WriteAllText(TmpFileName, formattedData);
 
                                 Process gpgProcess = StartGPGProcess(exportFilename, GPGexeFile);
+                                int exitCode = gpgProcess.ExitCode;
+                                gpgProcess.Dispose();
 
                                 // The plain temp file is removed as soon as gpg returns, whether
                                 // or not encryption succeeded.
                                 if (File.Exists(TmpFileName)) File.Delete(TmpFileName);
 
-                                if (gpgProcess.ExitCode > 0)
+                                if (exitCode > 0)
                                 {
-                                    WFormHelper.ErrorDialog("Encrypt file failed with Exit Code " + gpgProcess.ExitCode.ToString());
+                                    WFormHelper.ErrorDialog("Encrypt file failed with Exit Code " + exitCode.ToString());
                                     return;
                                 }
                             }
@@ -258,9 +260,9 @@ namespace PaymentConversionTool
                 , TmpFileName);
 
             Process gpgProcess = System.Diagnostics.Process.Start(pInfo);
-            // Waits at most five seconds for gpg. The caller then reads ExitCode, and only a value
-            // above zero counts as a failure.
-            gpgProcess.WaitForExit(5000); //wait 5 seconds
+            // Waits for gpg to exit, so the caller deletes the input only afterwards and can read
+            // ExitCode, where only a value above zero counts as a failure.
+            gpgProcess.WaitForExit();
 
             // Only the first line of gpg's stderr is logged, as a warning. Success or failure is
             // decided by the exit code in the caller, not by this output.

@@ -227,9 +227,10 @@ namespace PaymentConversionTool
             if (File.Exists(exportFilepath))
                 File.Delete(exportFilepath);
 
-            // EncryptAndSaveFile reports its problems in dialogs and does not throw for them, so
-            // the database update below still runs afterwards.
-            EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath);
+            // EncryptAndSaveFile reports its problems in dialogs and does not throw for them; when it
+            // wrote no file, the chunk ends here and its records are not marked.
+            if (!EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath))
+                return "";
 
             // Template of the export stamp values, sent together with this chunk's record IDs.
             RppPayment updateRec = new RppPayment
@@ -389,7 +390,8 @@ namespace PaymentConversionTool
             if (File.Exists(exportFilepath))
                 File.Delete(exportFilepath);
 
-            EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath);
+            if (!EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath))
+                return "";
 
             Consent updateRec = new Consent
             {
@@ -560,7 +562,8 @@ namespace PaymentConversionTool
             if (File.Exists(exportFilepath))
                 File.Delete(exportFilepath);
 
-            EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath);
+            if (!EncryptAndSaveFile(Globals.ActiveCompany, exportdata, exportFilepath))
+                return "";
 
             Autodebit updateRec = new Autodebit
             {
@@ -590,9 +593,9 @@ namespace PaymentConversionTool
         /// <summary>
         /// When encryption is off, the plain data is written straight to the target. When it is on,
         /// the data is staged in TmpFileName and gpg writes the encrypted result to the target. If
-        /// gpg.exe is missing, nothing is written.
+        /// gpg.exe is missing, nothing is written. Returns false when no file was written.
         /// </summary>
-        private static void EncryptAndSaveFile(CompanyProfile activeCompany, string exportdata, string exportFilename)
+        private static bool EncryptAndSaveFile(CompanyProfile activeCompany, string exportdata, string exportFilename)
         {
             if (activeCompany.EncryptExportFile)
             {
@@ -602,7 +605,7 @@ namespace PaymentConversionTool
                 if (!File.Exists(GPGexeFile))
                 {
                     WFormHelper.ErrorDialog(("File not found : " + GPGexeFile));
-                    return;
+                    return false;
                 }
 
                 //save 
@@ -614,17 +617,23 @@ namespace PaymentConversionTool
                 // gpg reads TmpFileName, so the temp file is written before this call and deleted
                 // only after it.
                 Process process = StartGPGProcess(exportFilename, GPGexeFile, _pubKey);
+                int exitCode = process.ExitCode;
+                process.Dispose();
 
                 //delete source tempfile
                 if (File.Exists(TmpFileName))
                     File.Delete(TmpFileName);
 
                 // Only positive exit codes are reported.
-                if (process.ExitCode > 0)
-                    WFormHelper.ErrorDialog("Encrypt file failed with Exit Code " + process.ExitCode);
+                if (exitCode > 0)
+                {
+                    WFormHelper.ErrorDialog("Encrypt file failed with Exit Code " + exitCode);
+                    return false;
+                }
             }
             else
                 File.WriteAllText(exportFilename, exportdata);
+            return true;
         }
 
 
@@ -652,8 +661,8 @@ namespace PaymentConversionTool
                             pubKey, exportFilename, TmpFileName);
 
             Process pr = Process.Start(ps);
-            // Waits at most 5000 ms for gpg before going on.
-            pr.WaitForExit(5000);
+            // Waits for gpg to exit before going on.
+            pr.WaitForExit();
             // Only the first line of gpg's error output is logged.
             if (!pr.StandardError.EndOfStream)
             {

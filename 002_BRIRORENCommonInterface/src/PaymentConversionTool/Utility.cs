@@ -64,7 +64,7 @@ namespace PaymentConversionTool
         public const string GPGDecryptFileCheck = "ImportSECRING.bat";
         public const string GPGHeader = "-----BEGIN PGP MESSAGE-----";
         public const string GPGEncryptCmd = "--recipient {0} --always-trust --armor --yes --output \"{1}\" --encrypt \"{2}\"";
-        public const string GPGDecryptCmd = "--recipient {0} --passphrase {1} --always-trust --armor --yes --output \"{2}\" --decrypt \"{3}\"";
+        public const string GPGDecryptCmd = "--recipient {0} --passphrase-fd 0 --always-trust --armor --yes --output \"{1}\" --decrypt \"{2}\"";
         public static string DKey = "VXhLRG5SMXhiUEN5bXZzaw==";
         public static string DPx = "<ENCRYPTED_DB_PASSWORD_BASE64>";
         public const string DGw2 = "<DB_GATEWAY_KEY_BASE64>";
@@ -455,9 +455,11 @@ namespace PaymentConversionTool
             p.CreateNoWindow = true;
             p.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             p.FileName = GPGexeFile;
-            p.Arguments = string.Format(Globals.GPGDecryptCmd, enckey, Utility.Base64Decode(passwd), exportFilename, TmpFileName);
+            p.RedirectStandardInput = true;
+            p.Arguments = string.Format(Globals.GPGDecryptCmd, enckey, exportFilename, TmpFileName);
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(p);
-            process.WaitForExit(5000);
+            process.StandardInput.WriteLine(Utility.Base64Decode(passwd));
+            process.StandardInput.Close();
 
             // Read the error first
             while (!process.StandardError.EndOfStream)
@@ -474,7 +476,10 @@ namespace PaymentConversionTool
                 msg += l;
             }
             message = msg;
-            return process.ExitCode;
+            process.WaitForExit();
+            int exitCode = process.ExitCode;
+            process.Dispose();
+            return exitCode;
         }
 
         public static bool GPGCanDecryptFile(string filetocheck)

@@ -106,9 +106,6 @@ CREATE TABLE [SuperUser] (
 -- No Id column is read or written: rows are keyed by UserId (one row per user; UPDATE/
 -- DELETE ... WHERE UserId=...). Also deleted by UserComponent.DBDeleteByUserId.
 -- PermissionString = "Key=True,Key2=False," (parsed with Convert.ToBoolean).
--- GroupName/KeyName: only referenced by "ORDER BY GroupName ASC, KeyName ASC" in the
--- (uncalled) GetRecordList() of all three components; kept nullable so that query
--- prepares in SQLite. Never read or written otherwise.
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [UserPermission] (
     UserId            TEXT COLLATE NOCASE,
@@ -117,9 +114,7 @@ CREATE TABLE [UserPermission] (
     CreatedDate       DATETIME,
     CreatedBy         TEXT COLLATE NOCASE,
     UpdatedDate       DATETIME,
-    UpdatedBy         TEXT COLLATE NOCASE,
-    GroupName         TEXT COLLATE NOCASE,   -- ORDER BY only (dead code)
-    KeyName           TEXT COLLATE NOCASE    -- ORDER BY only (dead code)
+    UpdatedBy         TEXT COLLATE NOCASE
 );
 CREATE INDEX IX_UserPermission_UserId ON [UserPermission](UserId);
 
@@ -130,9 +125,7 @@ CREATE TABLE [UserRPPPermission] (
     CreatedDate       DATETIME,
     CreatedBy         TEXT COLLATE NOCASE,
     UpdatedDate       DATETIME,
-    UpdatedBy         TEXT COLLATE NOCASE,
-    GroupName         TEXT COLLATE NOCASE,   -- ORDER BY only (dead code)
-    KeyName           TEXT COLLATE NOCASE    -- ORDER BY only (dead code)
+    UpdatedBy         TEXT COLLATE NOCASE
 );
 CREATE INDEX IX_UserRPPPermission_UserId ON [UserRPPPermission](UserId);
 
@@ -143,9 +136,7 @@ CREATE TABLE [UserModulePermission] (
     CreatedDate       DATETIME,
     CreatedBy         TEXT COLLATE NOCASE,
     UpdatedDate       DATETIME,
-    UpdatedBy         TEXT COLLATE NOCASE,
-    GroupName         TEXT COLLATE NOCASE,   -- ORDER BY only (dead code)
-    KeyName           TEXT COLLATE NOCASE    -- ORDER BY only (dead code)
+    UpdatedBy         TEXT COLLATE NOCASE
 );
 CREATE INDEX IX_UserModulePermission_UserId ON [UserModulePermission](UserId);
 

@@ -145,6 +145,23 @@ namespace PaymentConversionTool.Tests
         }
 
         [Fact]
+        public void Users_AnUnknownRowIdGivesNull_ADeleteWithoutRppRowsSucceeds_AndThePermissionListsLoad()
+        {
+            Assert.Null(CommonHelper.GetUserById("999"));
+
+            ApplicationUser user = NewUser("u4");
+            user.RppPermission = null;
+            Assert.True(CommonHelper.AddUser(user).Success);
+            Assert.False(new UserRppPermissionComponent().GetRecord("u4").Success);
+            Assert.True(CommonHelper.DeleteUser(CommonHelper.GetUserByUserId("u4")).Success);
+            Assert.Null(CommonHelper.GetUserByUserId("u4"));
+
+            Assert.Equal(new[] { "user1" }, ((IEnumerable<ApplicationUserPermission>)new UserPermissionComponent().GetRecordList().Data).Select(p => p.UserId));
+            Assert.Equal(new[] { "user1" }, ((IEnumerable<ApplicationUserRppPermission>)new UserRppPermissionComponent().GetRecordList().Data).Select(p => p.UserId));
+            Assert.Equal(new[] { "user1" }, ((IEnumerable<ApplicationUserModulePermission>)new UserModulePermissionComponent().GetRecordList().Data).Select(p => p.UserId));
+        }
+
+        [Fact]
         public void ChangePwd_NeedsTheCurrentPassword_ButAResetDoesNot_AndEitherUnlocks()
         {
             ApplicationUser user = CommonHelper.GetUserByUserId("user1");
@@ -264,6 +281,24 @@ namespace PaymentConversionTool.Tests
                 Assert.True(CommonHelper.ClearLocalProfile().Success);
                 Assert.False(File.Exists("profile.dat"));
                 Assert.Equal("Not Defined", Globals.CompanyName);
+            });
+        }
+
+        [Fact]
+        public void UpdateProfileImportTableChecks_AFailedBankLookup_WritesZero()
+        {
+            TestDb.InDir(dir, () =>
+            {
+                string value;
+                AddReferenceRows();
+                CommonHelper.UpdateProfileImportTableChecks();
+                Assert.True(CommonHelper.ReadLocalProfileValue("ImportTableSetupCompleted", out value));
+                Assert.Equal("1", value);
+
+                TestDb.Exec("ALTER TABLE [Bank] RENAME TO [BankGone]");
+                CommonHelper.UpdateProfileImportTableChecks();
+                Assert.True(CommonHelper.ReadLocalProfileValue("ImportTableSetupCompleted", out value));
+                Assert.Equal("0", value);
             });
         }
 

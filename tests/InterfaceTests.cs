@@ -4,6 +4,8 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
 using BRIROREN.Common.Interface;
 using Xunit;
 
@@ -61,6 +63,44 @@ namespace PaymentConversionTool.Tests
             };
 
             Assert.Equal(expected, validators[validator](text));
+        }
+
+        [Theory]
+        [InlineData("Alpha")]
+        [InlineData("Alphanumeric")]
+        [InlineData("Special")]
+        [InlineData("Numeric")]
+        public void TextValidators_RejectALongValidRunEndingInABadCharacter_WithoutHanging(string validator)
+        {
+            Dictionary<string, Func<string, bool>> validators = new Dictionary<string, Func<string, bool>>
+            {
+                { "Alpha", Utility.IsAlpha },
+                { "Alphanumeric", Utility.IsAlphanumeric },
+                { "Special", Utility.IsAlphanumericWithSpecialChars },
+                { "Numeric", Utility.IsNumeric },
+            };
+            string text = new string('1', 40) + "!";
+            if (validator == "Alpha") text = new string('a', 40) + "!";
+
+            Task<bool> check = Task.Run(() => validators[validator](text));
+            Assert.True(check.Wait(TimeSpan.FromSeconds(5)));
+            Assert.False(check.Result);
+        }
+
+        [Fact]
+        public void DesEncryptBase64_DecryptsBackToTheText_WithAFreshCipherTextEachTime_AndOnlyWithItsPassword()
+        {
+            string first = Utility.DesEncryptBase64("Acct 1234-5678", "pw");
+            string second = Utility.DesEncryptBase64("Acct 1234-5678", "pw");
+
+            Assert.NotEqual(first, second);
+            Assert.Equal("Acct 1234-5678", Utility.DesDecryptBase64(first, "pw"));
+            Assert.Equal("Acct 1234-5678", Utility.DesDecryptBase64(second, "pw"));
+
+            string padded;
+            try { padded = Utility.DesDecryptBase64(first, "pwxxxxxx"); }
+            catch (CryptographicException) { padded = null; }
+            Assert.NotEqual("Acct 1234-5678", padded);
         }
 
         [Fact]

@@ -341,8 +341,8 @@ namespace BRIROREN.Common.Data
 
                         // Changing ID to a plain number and then back to AUTOINCREMENT restarts
                         // the counter, so new rows are numbered from the start again. If either
-                        // ALTER fails, the catch sets Success to false even though the delete has
-                        // already happened.
+                        // ALTER fails, Success stays true, since the rows are already deleted, and
+                        // Message holds the error.
                         Cmd.CommandText = string.Format("ALTER TABLE {0} ALTER COLUMN ID number", this.TableName);
                         x = Cmd.ExecuteNonQuery();
 
@@ -360,7 +360,7 @@ namespace BRIROREN.Common.Data
                 }
                 catch (Exception e)
                 {
-                    this.Resp.Success = false;
+                    this.Resp.Success = this.Resp.Data != null;
                     this.Resp.Message = e.Message;
                     logger.LogException(e, MethodBase.GetCurrentMethod().Name);
                 }

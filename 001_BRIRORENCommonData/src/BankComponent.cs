@@ -460,8 +460,8 @@ namespace BRIROREN.Common.Data
                         this.Resp.Success = true;
 
                         // Restarts the Id counter after the table is emptied, the same way as the
-                        // audit log. A failure here makes the response say Success is false
-                        // although the rows are already gone.
+                        // audit log. A failure here leaves Success true, as the rows are already
+                        // gone, with the error in Message.
                         Cmd.CommandText = string.Format("ALTER TABLE {0} ALTER COLUMN ID number", TableName);
                         x = Cmd.ExecuteNonQuery();
 
@@ -479,7 +479,7 @@ namespace BRIROREN.Common.Data
                 }
                 catch (Exception e)
                 {
-                    this.Resp.Success = false;
+                    this.Resp.Success = this.Resp.Data != null;
                     this.Resp.Message = e.Message;
                     logger.LogException(e, MethodBase.GetCurrentMethod().Name);
                 }

@@ -398,8 +398,8 @@ namespace BRIROREN.Common.Data
 
                     // Changing ID to a plain number and then back to AUTOINCREMENT makes the next
                     // insert start numbering again from the seed. Both statements must run in this
-                    // order. If either one throws, the catch reports failure even though the rows
-                    // are already gone.
+                    // order. If either one throws, Success stays true, as the rows are already
+                    // gone, and Message holds the error.
                     cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID number", BankHolidayComponent.TableName); ;
                     result = cmd.ExecuteNonQuery();
                     cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID AUTOINCREMENT", BankHolidayComponent.TableName); ;
@@ -418,7 +418,7 @@ namespace BRIROREN.Common.Data
             }
             catch (Exception ex)
             {
-                Resp.Success = false;
+                Resp.Success = Resp.Data != null;
                 Resp.Message = ex.Message;
                 logger.LogException(ex, MethodBase.GetCurrentMethod().Name);
             }

@@ -400,6 +400,7 @@ namespace BRIROREN.Common.Data
                 {
                     retval = usr.FirstOrDefault();
                 }
+                if (retval == null) return null;
                 resp = UserPermissionComp.GetRecord(retval.UserId);
                 if (resp.Success)
                 {
@@ -513,8 +514,8 @@ namespace BRIROREN.Common.Data
 
         /// <summary>
         /// updateDate stamps UpdatedDate. bauditlog controls the audit entry. isLogin skips the
-        /// permission sync, because sign-in only changes login fields. Exceptions are logged and
-        /// swallowed, and the response built so far is returned.
+        /// permission sync, because sign-in only changes login fields. An exception is logged and
+        /// the response built so far is returned as failed, with the exception's message.
         /// </summary>
         public static ApiResponse UpdateUser(ApplicationUser _rec, bool updateDate = true, bool bauditlog = true, bool isLogin = false)
         {
@@ -619,6 +620,8 @@ namespace BRIROREN.Common.Data
             catch (Exception ex)
             {
                 logger.LogException(ex, MethodBase.GetCurrentMethod().Name);
+                retval.Success = false;
+                retval.Message = ex.Message;
             }
             return retval;
         }
@@ -646,6 +649,7 @@ namespace BRIROREN.Common.Data
             catch (Exception ex)
             {
                 logger.LogException(ex, MethodBase.GetCurrentMethod().Name);
+                retval.Message = ex.Message;
             }
             return retval;
         }
@@ -1130,8 +1134,8 @@ namespace BRIROREN.Common.Data
         public static void UpdateProfileImportTableChecks()
         {
             string valTxt = "1";
-            if (GetBanks().Count() == 0 || GetMerchantProducts().Count() == 0 ||
-                GetBankHoliday().Count() == 0 || GetPaymentCategories().Count() == 0)
+            if ((GetBanks()?.Count() ?? 0) == 0 || GetMerchantProducts().Count() == 0 ||
+                (GetBankHoliday()?.Count() ?? 0) == 0 || (GetPaymentCategories()?.Count() ?? 0) == 0)
             {
                 valTxt = "0";
             }

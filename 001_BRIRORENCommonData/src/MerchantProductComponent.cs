@@ -425,8 +425,8 @@ namespace BRIROREN.Common.Data
                     Resp.Data = "Records Deleted " + count.ToString();
                     Resp.Success = true;
                     cmd.CommandText = string.Format("ALTER TABLE {0} ALTER COLUMN ID number", TableName);
-                    // If either ALTER fails, the catch sets Success false even though the rows are
-                    // already gone.
+                    // If either ALTER fails, Success stays true, as the rows are already gone, and
+                    // Message holds the error.
                     count = cmd.ExecuteNonQuery();
                     cmd.CommandText = string.Format("ALTER TABLE {0} ALTER COLUMN ID AUTOINCREMENT", TableName);
                     count = cmd.ExecuteNonQuery();
@@ -442,7 +442,7 @@ namespace BRIROREN.Common.Data
             }
             catch (Exception err)
             {
-                Resp.Success = false;
+                Resp.Success = Resp.Data != null;
                 Resp.Message = err.Message;
                 logger.LogException(err, MethodInfo.GetCurrentMethod().Name);
             }

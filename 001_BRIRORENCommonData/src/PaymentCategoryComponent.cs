@@ -426,7 +426,7 @@ namespace BRIROREN.Common.Data
             }
             catch (Exception ex)
             {
-                Resp.Success = false;
+                Resp.Success = Resp.Data != null;
                 Resp.Message = ex.Message;
                 logger.LogException(ex, MethodBase.GetCurrentMethod().Name);
             }

@@ -612,25 +612,24 @@ namespace BRIROREN.Common.Data
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
-            status = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
 
             qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[UserModulePermission]");
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
-            status = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
 
             qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[UserRPPPermission]");
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
-            status = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
 
             con.Close();
 
-            // Only the count from the last delete, [UserRPPPermission], decides the message and
-            // Success. A user with no rows in that table is reported as "Record not found" even
-            // though the earlier deletes removed rows.
+            // The count from the [User] delete decides the message and Success; a user without
+            // rows in a permission table is still reported as deleted.
             if (status > 0)
             {
                 Resp.Data = "Record Deleted " + status.ToString();

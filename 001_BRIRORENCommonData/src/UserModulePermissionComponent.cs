@@ -35,8 +35,7 @@ namespace BRIROREN.Common.Data
 
         #region GetRecordList
         /// <summary>
-        /// Returns all rows sorted by GroupName and KeyName. These columns are only used for
-        /// sorting and are not read into the record.
+        /// Returns all rows sorted by UserId.
         /// </summary>
         public ApiResponse GetRecordList()
         {
@@ -47,7 +46,7 @@ namespace BRIROREN.Common.Data
                 OleDbCommand cmd = conn.CreateCommand();
                 conn.Open();
 
-                string cmdText = string.Format("SELECT * FROM {0} ORDER BY GroupName ASC, KeyName ASC", TableName);
+                string cmdText = string.Format("SELECT * FROM {0} ORDER BY UserId ASC", TableName);
                 cmd.CommandText = cmdText;
 
                 cmd.Connection = conn;

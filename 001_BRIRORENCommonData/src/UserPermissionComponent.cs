@@ -42,7 +42,7 @@ namespace BRIROREN.Common.Data
                 OleDbCommand cmd = conn.CreateCommand();
                 conn.Open();
 
-                string sql = string.Format("SELECT * FROM {0} ORDER BY GroupName ASC, KeyName ASC", TableName);
+                string sql = string.Format("SELECT * FROM {0} ORDER BY UserId ASC", TableName);
 
                 cmd.CommandText = sql;
                 cmd.Connection = conn;

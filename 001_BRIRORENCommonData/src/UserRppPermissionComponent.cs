@@ -50,7 +50,7 @@ namespace BRIROREN.Common.Data
                 // lets the finally block close it on every path.
                 conn.Open();
 
-                string sql = string.Format("SELECT * FROM {0} ORDER BY GroupName ASC, KeyName ASC", TableName);
+                string sql = string.Format("SELECT * FROM {0} ORDER BY UserId ASC", TableName);
 
                 cmd.CommandText = sql;
                 cmd.Connection = conn;

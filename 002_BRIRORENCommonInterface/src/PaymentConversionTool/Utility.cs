@@ -160,17 +160,19 @@ namespace PaymentConversionTool
 
         public static string DesEncryptBase64(string message, string password)
         {
-            while (password.Length < 8)
-            {
-                password += "x";
-            }
+            // AES-256 with a key derived from the password (PBKDF2, random salt) and a random IV;
+            // the result holds salt, IV and cipher text.
             byte[] data = System.Text.Encoding.ASCII.GetBytes(message);
-            byte[] passwordBytes = System.Text.Encoding.ASCII.GetBytes(password);
+            byte[] salt = new byte[16];
+            new System.Security.Cryptography.RNGCryptoServiceProvider().GetBytes(salt);
+            System.Security.Cryptography.Rfc2898DeriveBytes keyBytes = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, 100000, System.Security.Cryptography.HashAlgorithmName.SHA256);
 
-            System.Security.Cryptography.DESCryptoServiceProvider cryptor = new System.Security.Cryptography.DESCryptoServiceProvider();
-            System.Security.Cryptography.ICryptoTransform transform = cryptor.CreateEncryptor(passwordBytes, passwordBytes);
+            System.Security.Cryptography.Aes cryptor = System.Security.Cryptography.Aes.Create();
+            System.Security.Cryptography.ICryptoTransform transform = cryptor.CreateEncryptor(keyBytes.GetBytes(32), cryptor.IV);
             System.Security.Cryptography.CryptoStreamMode mode = System.Security.Cryptography.CryptoStreamMode.Write;
             System.IO.MemoryStream memStream = new System.IO.MemoryStream();
+            memStream.Write(salt, 0, salt.Length);
+            memStream.Write(cryptor.IV, 0, cryptor.IV.Length);
             System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(memStream, transform, mode);
             cryptoStream.Write(data, 0, data.Length);
             cryptoStream.FlushFinalBlock();
@@ -182,25 +184,25 @@ namespace PaymentConversionTool
 
         public static string DesDecryptBase64(string encryptedMessage, string password)
         {
-            while (password.Length < 8)
-            {
-                password += "x";
-            }
             byte[] data = Convert.FromBase64String(encryptedMessage);
-            byte[] passwordBytes = System.Text.Encoding.ASCII.GetBytes(password);
+            byte[] salt = new byte[16];
+            byte[] iv = new byte[16];
+            Array.Copy(data, 0, salt, 0, salt.Length);
+            Array.Copy(data, salt.Length, iv, 0, iv.Length);
+            System.Security.Cryptography.Rfc2898DeriveBytes keyBytes = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, 100000, System.Security.Cryptography.HashAlgorithmName.SHA256);
 
-            System.Security.Cryptography.DESCryptoServiceProvider cryptor = new System.Security.Cryptography.DESCryptoServiceProvider();
-            System.Security.Cryptography.ICryptoTransform transform = cryptor.CreateDecryptor(passwordBytes, passwordBytes);
+            System.Security.Cryptography.Aes cryptor = System.Security.Cryptography.Aes.Create();
+            System.Security.Cryptography.ICryptoTransform transform = cryptor.CreateDecryptor(keyBytes.GetBytes(32), iv);
             System.Security.Cryptography.CryptoStreamMode mode = System.Security.Cryptography.CryptoStreamMode.Write;
             System.IO.MemoryStream memStream = new System.IO.MemoryStream();
             System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(memStream, transform, mode);
 
-            cryptoStream.Write(data, 0, data.Length);
+            cryptoStream.Write(data, salt.Length + iv.Length, data.Length - salt.Length - iv.Length);
             cryptoStream.FlushFinalBlock();
             byte[] ret = new byte[memStream.Length];
             memStream.Position = 0;
             memStream.Read(ret, 0, ret.Length);
-            string value = Convert.ToBase64String(ret);
+            string value = System.Text.Encoding.ASCII.GetString(ret);
             return value;
         }
 
@@ -356,7 +358,7 @@ namespace PaymentConversionTool
 
         public static bool IsAlphanumeric(string val)
         {
-            Regex regex = new Regex("^([A-z0-9 ]+)*$");
+            Regex regex = new Regex("^[A-z0-9 ]*$");
             if (!regex.IsMatch(val))
             {
                 return false;
@@ -366,7 +368,7 @@ namespace PaymentConversionTool
 
         public static bool IsAlphanumericWithSpecialChars(string val)
         {
-            Regex regex = new Regex("^([A-z0-9+ \\-'_.,\\\\()]+)*$");
+            Regex regex = new Regex("^[A-Za-z0-9+ \\-'_.,\\\\()]*$");
             if (!regex.IsMatch(val))
             {
                 return false;
@@ -376,7 +378,7 @@ namespace PaymentConversionTool
 
         public static bool IsAlphanumericWithSpecialCharsType2(string val)
         {
-            Regex regex = new Regex("^([A-z0-9+\\-'\\/](?!\\\\|\\^)+)*$");
+            Regex regex = new Regex("^([A-Za-z0-9+\\-'\\/](?!\\\\|\\^)+)*$");
             if (!regex.IsMatch(val))
             {
                 return false;
@@ -386,7 +388,7 @@ namespace PaymentConversionTool
 
         public static bool IsAlpha(string val)
         {
-            Regex regex = new Regex("^([A-z]+)*$");
+            Regex regex = new Regex("^[A-Za-z]*$");
             if (!regex.IsMatch(val))
             {
                 return false;
@@ -396,7 +398,7 @@ namespace PaymentConversionTool
 
         public static bool IsNumeric(string val)
         {
-            Regex regex = new Regex("^([0-9]+)*$");
+            Regex regex = new Regex("^[0-9]*$");
             if (!regex.IsMatch(val))
             {
                 return false;

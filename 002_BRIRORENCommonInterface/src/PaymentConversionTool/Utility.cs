@@ -358,7 +358,7 @@ namespace PaymentConversionTool
 
         public static bool IsAlphanumeric(string val)
         {
-            Regex regex = new Regex("^[A-z0-9 ]*$");
+            Regex regex = new Regex("^[A-Za-z0-9 ]*$");
             if (!regex.IsMatch(val))
             {
                 return false;

@@ -9,7 +9,7 @@ using Xunit;
 namespace PaymentConversionTool.Tests
 {
     /// <summary>
-    /// CommonHelper and CommonApi (001) on a fresh seeded database through the OleDb stand-in:
+    /// CommonHelper and CommonApi (BRIROREN.Common.Data) on a fresh seeded database through the OleDb stand-in:
     /// settings, sign-in, users, company, parameters, audit log, local profile, reference tables,
     /// payment limits, and the rules they rest on.
     /// </summary>

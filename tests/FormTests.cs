@@ -11,7 +11,7 @@ using Xunit;
 namespace PaymentConversionTool.Tests
 {
     /// <summary>
-    /// The program's screens (005) driven through their own handlers on a fresh database: the
+    /// The program's screens (PaymentConversionTool) driven through their own handlers on a fresh database: the
     /// login, the administrator's reference-table import and the password change. The message
     /// boxes, the open-file dialog and the dialogs a screen opens are answered by a ModalDriver,
     /// so no test waits on a modal box.
@@ -21,7 +21,7 @@ namespace PaymentConversionTool.Tests
         private readonly string dir = TestDb.Fresh();
         private readonly ModalDriver driver = new ModalDriver();
         private readonly List<Form> forms = new List<Form>();
-        private static readonly string Samples = Path.Combine(RepoRoot(), "005_PaymentConversionTool", "samples");
+        private static readonly string Samples = Path.Combine(RepoRoot(), "PaymentConversionTool", "samples");
 
         public FormTests()
         {
@@ -249,7 +249,7 @@ namespace PaymentConversionTool.Tests
         private static string RepoRoot()
         {
             string d = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(d, "005_PaymentConversionTool"))) d = Path.GetDirectoryName(d.TrimEnd(Path.DirectorySeparatorChar));
+            while (!Directory.Exists(Path.Combine(d, "PaymentConversionTool"))) d = Path.GetDirectoryName(d.TrimEnd(Path.DirectorySeparatorChar));
             return d;
         }
     }

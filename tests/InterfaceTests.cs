@@ -12,7 +12,7 @@ using Xunit;
 namespace PaymentConversionTool.Tests
 {
     /// <summary>
-    /// Rules held in 002 (BRIROREN.Common.Interface): the login's password hash and salt, the text
+    /// Rules held in BRIROREN.Common.Interface: the login's password hash and salt, the text
     /// validators, ToDataTable as the grids bind it, the JomPAY account number, and the decryption
     /// of an exported file through gpg.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace PaymentConversionTool.Tests
 {
     /// <summary>
-    /// The JomPAY and DuitNow screens (005) driven through their own handlers on a fresh database,
+    /// The JomPAY and DuitNow screens (PaymentConversionTool) driven through their own handlers on a fresh database,
     /// signed in as the seeded user, with the files written in the test's folder (the working
     /// directory, where tmp.export and tmp.out go) and the real gpg stand-in. A ModalDriver
     /// answers the message boxes, the file dialogs, the value-date dialog and the row editors.
@@ -22,7 +22,7 @@ namespace PaymentConversionTool.Tests
     public class ScreenTests : IDisposable
     {
         private static readonly DateTime ValueDate = new DateTime(2026, 3, 16);
-        private static readonly string Samples = Path.Combine(RepoRoot(), "005_PaymentConversionTool", "samples");
+        private static readonly string Samples = Path.Combine(RepoRoot(), "PaymentConversionTool", "samples");
         private readonly string dir = TestDb.Fresh();
         private readonly ModalDriver driver = new ModalDriver();
         private readonly List<Form> forms = new List<Form>();
@@ -527,7 +527,7 @@ namespace PaymentConversionTool.Tests
         private static string RepoRoot()
         {
             string d = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(d, "005_PaymentConversionTool"))) d = Path.GetDirectoryName(d.TrimEnd(Path.DirectorySeparatorChar));
+            while (!Directory.Exists(Path.Combine(d, "PaymentConversionTool"))) d = Path.GetDirectoryName(d.TrimEnd(Path.DirectorySeparatorChar));
             return d;
         }
     }

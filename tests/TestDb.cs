@@ -1,7 +1,7 @@
 // The database fixture of the tests, for every test class that touches the database or Globals.
 //
 //   string dir = TestDb.Fresh();
-//       Makes a new database file from 005_PaymentConversionTool/schema.sql (with its seed rows) in a
+//       Makes a new database file from PaymentConversionTool/schema.sql (with its seed rows) in a
 //       new temp folder, named as App.config's DatabaseFile, and sets Globals as the program's start
 //       would: DBFile (the full path), DPx and GPGPath as CommonHelper.ReadConfigFile() sets them from
 //       the shipped App.config (GPGPath seen from the test output folder, which sits at the same depth
@@ -48,7 +48,7 @@ namespace PaymentConversionTool.Tests
             using (var conn = new SqliteConnection("Data Source=" + file))
             {
                 conn.Open();
-                using (var cmd = new SqliteCommand(File.ReadAllText(Path.Combine(RepoRoot(), "005_PaymentConversionTool", "schema.sql")), conn))
+                using (var cmd = new SqliteCommand(File.ReadAllText(Path.Combine(RepoRoot(), "PaymentConversionTool", "schema.sql")), conn))
                 {
                     cmd.ExecuteNonQuery();
                 }
@@ -93,7 +93,7 @@ namespace PaymentConversionTool.Tests
         private static string RepoRoot()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "005_PaymentConversionTool", "schema.sql"))) dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            while (!File.Exists(Path.Combine(dir, "PaymentConversionTool", "schema.sql"))) dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             return dir;
         }
     }

@@ -1,6 +1,6 @@
 // A plain stand-in for the Crystal Reports runtime (CrystalDecisions.*), not the maker's engine.
-// It holds only the members that the report classes (006 Report/*.cs) and the report screen
-// (005 frmAutodebitReport) call. A report keeps its data table and its parameter values; the
+// It holds only the members that the report classes (BRIROREN.RPP.Data Report/*.cs) and the report screen
+// (PaymentConversionTool frmAutodebitReport) call. A report keeps its data table and its parameter values; the
 // viewer shows the parameters as text and the rows in a grid. No .rpt design is read: the
 // parameter list of each report is seeded from the table below, keyed by its ResourceName.
 using System;

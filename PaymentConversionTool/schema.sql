@@ -1,9 +1,9 @@
 -- =====================================================================================
 -- Database of the Payment Creation Tool, for the SQLite stand-in of the Access (OleDb) engine
--- (stubs/OleDb). Tables of the parts 001_BRIRORENCommonData, 003_BRIRORENJompayData and
--- 006_BRIRORENRPPData, read off their SQL, column lists and row["X"] reads; then the seed rows.
+-- (stubs/OleDb). Tables of the parts BRIROREN.Common.Data, BRIROREN.Jompay.Data and
+-- BRIROREN.RPP.Data, read off their SQL, column lists and row["X"] reads; then the seed rows.
 -- The build makes the database file in the output folder from this script with sqlite3
--- (005_PaymentConversionTool/PaymentConversionTool.csproj); tests/TestDb.cs makes fresh ones.
+-- (PaymentConversionTool/PaymentConversionTool.csproj); tests/TestDb.cs makes fresh ones.
 --
 -- Declared types (the stand-in converts bound values to them, and Fill gives their .NET type):
 --   INTEGER PRIMARY KEY AUTOINCREMENT  Access AutoNumber (Long). DataTable type Int64.
@@ -24,7 +24,7 @@
 PRAGMA foreign_keys = OFF;
 
 -- -------------------------------------------------------------------------------------
--- [AuditLog]  used by 001_BRIRORENCommonData/src/AuditComponent.cs
+-- [AuditLog]  used by BRIROREN.Common.Data/AuditComponent.cs
 --   (also written through JompayHelper.AddAuditLog and RPPHelper.AddAuditLog)
 -- PK Id = AutoNumber, id never read back after insert. Sorted by CreatedDate DESC.
 -- DeleteAllRecord resets the counter with ALTER TABLE ... ALTER COLUMN ID.
@@ -44,7 +44,7 @@ CREATE TABLE [AuditLog] (
 CREATE INDEX IX_AuditLog_CreatedDate ON [AuditLog](CreatedDate);
 
 -- -------------------------------------------------------------------------------------
--- [User]  used by 001_BRIRORENCommonData/src/UserComponent.cs (via CommonHelper)
+-- [User]  used by BRIROREN.Common.Data/UserComponent.cs (via CommonHelper)
 -- PK Id = AutoNumber (never read back after insert). Login key = UserId (text).
 -- Password = lower-case hex SHA-256 of UTF-8 (clearPassword + Salt); Salt = Base64 of
 -- 8 random bytes (Utility.CreateSalt(8)) but any string works.
@@ -73,7 +73,7 @@ CREATE TABLE [User] (
 CREATE INDEX IX_User_UserId ON [User](UserId);
 
 -- -------------------------------------------------------------------------------------
--- [SuperUser]  used by 001_BRIRORENCommonData/src/UserComponent.cs GetSuperUser (line 162)
+-- [SuperUser]  used by BRIROREN.Common.Data/UserComponent.cs GetSuperUser (line 162)
 -- Read-only for the code (SELECT * ... WHERE UserId=@UserId ORDER BY CreatedDate DESC),
 -- mapped with the same ReadUser() as [User], so it needs every column ReadUser reads.
 -- Rows must be created by hand. Status is not read; kept for symmetry with [User].
@@ -100,9 +100,9 @@ CREATE TABLE [SuperUser] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [UserPermission]        used by 001_BRIRORENCommonData/src/UserPermissionComponent.cs
--- [UserRPPPermission]     used by 001_BRIRORENCommonData/src/UserRppPermissionComponent.cs
--- [UserModulePermission]  used by 001_BRIRORENCommonData/src/UserModulePermissionComponent.cs
+-- [UserPermission]        used by BRIROREN.Common.Data/UserPermissionComponent.cs
+-- [UserRPPPermission]     used by BRIROREN.Common.Data/UserRppPermissionComponent.cs
+-- [UserModulePermission]  used by BRIROREN.Common.Data/UserModulePermissionComponent.cs
 -- No Id column is read or written: rows are keyed by UserId (one row per user; UPDATE/
 -- DELETE ... WHERE UserId=...). Also deleted by UserComponent.DBDeleteByUserId.
 -- PermissionString = "Key=True,Key2=False," (parsed with Convert.ToBoolean).
@@ -141,7 +141,7 @@ CREATE TABLE [UserModulePermission] (
 CREATE INDEX IX_UserModulePermission_UserId ON [UserModulePermission](UserId);
 
 -- -------------------------------------------------------------------------------------
--- [Parameter]  used by 001_BRIRORENCommonData/src/ParameterComponent.cs
+-- [Parameter]  used by BRIROREN.Common.Data/ParameterComponent.cs
 -- PK Id = AutoNumber. Looked up in C# by (GroupName, KeyName); only GroupName='AppSettings'
 -- is used (CommonHelper.LoadAppOptions, frmAutodebitReport). Value is text and is
 -- converted with Convert.ToBoolean / ToInt16 / ToDecimal by the callers.
@@ -162,7 +162,7 @@ CREATE TABLE [Parameter] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [CompanyProfile]  used by 001_BRIRORENCommonData/src/CompanyComponent.cs
+-- [CompanyProfile]  used by BRIROREN.Common.Data/CompanyComponent.cs
 -- PK Id = AutoNumber. Looked up by CompanyName (WHERE CompanyName=@Id, then exact C#
 -- match). CommonHelper.UpdateCompany always rewrites the FIRST row (ORDER BY CompanyName).
 -- BankTransferLimit must never be NULL: ReadRecord does Convert.ToDecimal(x.ToString()).
@@ -185,7 +185,7 @@ CREATE TABLE [CompanyProfile] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [Bank]  used by 001_BRIRORENCommonData/src/BankComponent.cs
+-- [Bank]  used by BRIROREN.Common.Data/BankComponent.cs
 -- PK Id = AutoNumber. Filtered with "AND UsedByRPP" / "AND NOT UsedByRPP" (bare Yes/No).
 -- Reads hide RowStatus='D' (NULL RowStatus rows are hidden too: NULL <> 'D' is NULL).
 -- -------------------------------------------------------------------------------------
@@ -205,7 +205,7 @@ CREATE TABLE [Bank] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [MerchantProduct]  used by 001_BRIRORENCommonData/src/MerchantProductComponent.cs
+-- [MerchantProduct]  used by BRIROREN.Common.Data/MerchantProductComponent.cs
 -- PK Id = AutoNumber. Duplicate check: LCASE(MerchantCode)=? AND LCASE(ProductCode)=?.
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [MerchantProduct] (
@@ -230,7 +230,7 @@ CREATE TABLE [MerchantProduct] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [PaymentCategory]  used by 001_BRIRORENCommonData/src/PaymentCategoryComponent.cs
+-- [PaymentCategory]  used by BRIROREN.Common.Data/PaymentCategoryComponent.cs
 -- PK Id = AutoNumber. Bare Yes/No filter on UsedByRPP; LCASE() duplicate check.
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [PaymentCategory] (
@@ -250,7 +250,7 @@ CREATE TABLE [PaymentCategory] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [BankHoliday]  used by 001_BRIRORENCommonData/src/BankHolidayComponent.cs
+-- [BankHoliday]  used by BRIROREN.Common.Data/BankHolidayComponent.cs
 -- PK Id = AutoNumber. HolidayDate is bound as a DateTime object; queried with
 -- Year([HolidayDate]) = Year(Date()) and ORDER BY HolidayDate.
 -- -------------------------------------------------------------------------------------
@@ -269,7 +269,7 @@ CREATE TABLE [BankHoliday] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [CountryIssuance]  used by 001_BRIRORENCommonData/src/CountryComponent.cs (read-only)
+-- [CountryIssuance]  used by BRIROREN.Common.Data/CountryComponent.cs (read-only)
 -- Never written by the code; must be seeded. CountryNumCode must be a non-NULL integer
 -- (Convert.ToInt32(x.ToString()) in ReadRecord), or the whole list read fails.
 -- -------------------------------------------------------------------------------------
@@ -284,7 +284,7 @@ CREATE TABLE [CountryIssuance] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [JompayBiller]  used by 003_BRIRORENJompayData/src/JompayBillerComponent.cs
+-- [JompayBiller]  used by BRIROREN.Jompay.Data/JompayBillerComponent.cs
 -- PK Id = AutoNumber (not read back).
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [JompayBiller] (
@@ -301,7 +301,7 @@ CREATE TABLE [JompayBiller] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [JompayFavouriteBiller]  used by 003_BRIRORENJompayData/src/JompayFavouriteBillerComponent.cs
+-- [JompayFavouriteBiller]  used by BRIROREN.Jompay.Data/JompayFavouriteBillerComponent.cs
 -- PK Id = AutoNumber (not read back). Deleted by BillerCode or by "ID IN (?, ?, ...)".
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [JompayFavouriteBiller] (
@@ -320,7 +320,7 @@ CREATE TABLE [JompayFavouriteBiller] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [JompayPayment]  used by 003_BRIRORENJompayData/src/JompayPaymentComponent.cs
+-- [JompayPayment]  used by BRIROREN.Jompay.Data/JompayPaymentComponent.cs
 -- PK Id = AutoNumber, read back with "Select @@Identity" + (int)ExecuteScalar().
 -- SELECT Count(BillerCode) ... is cast with (int) too -> the stand-in must return Int32.
 -- -------------------------------------------------------------------------------------
@@ -350,7 +350,7 @@ CREATE TABLE [JompayPayment] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [RPPPayment]  used by 006_BRIRORENRPPData/src/RppPaymentComponent.cs (DuitNow transfers)
+-- [RPPPayment]  used by BRIROREN.RPP.Data/RppPaymentComponent.cs (DuitNow transfers)
 -- PK Id = AutoNumber, read back with "Select @@Identity" + (int)ExecuteScalar().
 -- Invoice*Amount are bound as culture strings (NullString(decimal?)).
 -- -------------------------------------------------------------------------------------
@@ -403,7 +403,7 @@ CREATE TABLE [RPPPayment] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [RPPFavouriteBiller]  used by 006_BRIRORENRPPData/src/RppFavBillerComponent.cs
+-- [RPPFavouriteBiller]  used by BRIROREN.RPP.Data/RppFavBillerComponent.cs
 -- PK Id = AutoNumber, read back with "Select @@Identity".
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [RPPFavouriteBiller] (
@@ -431,7 +431,7 @@ CREATE TABLE [RPPFavouriteBiller] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [ConsentRegistration]  used by 006_BRIRORENRPPData/src/ConsentComponent.cs
+-- [ConsentRegistration]  used by BRIROREN.RPP.Data/ConsentComponent.cs
 -- PK Id = AutoNumber, read back with "Select @@Identity". Consent dates are bound as
 -- DateTime objects; other dates as culture strings. Export* columns only written by
 -- UpdateExported.
@@ -482,7 +482,7 @@ CREATE TABLE [ConsentRegistration] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [AutoDebitPayment]  used by 006_BRIRORENRPPData/src/AutodebitComponent.cs
+-- [AutoDebitPayment]  used by BRIROREN.RPP.Data/AutodebitComponent.cs
 -- PK Id = AutoNumber, read back with "Select @@Identity". Column is BeneficiaryEmail
 -- (entity property BeneficialEmail).
 -- -------------------------------------------------------------------------------------
@@ -527,7 +527,7 @@ CREATE TABLE [AutoDebitPayment] (
 );
 
 -- -------------------------------------------------------------------------------------
--- [AutoDebitFavouriteBiller]  used by 006_BRIRORENRPPData/src/AutodebitFavBillerComponent.cs
+-- [AutoDebitFavouriteBiller]  used by BRIROREN.RPP.Data/AutodebitFavBillerComponent.cs
 -- PK Id = AutoNumber, read back with "Select @@Identity".
 -- -------------------------------------------------------------------------------------
 CREATE TABLE [AutoDebitFavouriteBiller] (

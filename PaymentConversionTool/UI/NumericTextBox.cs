@@ -130,7 +130,7 @@ namespace PaymentConversionTool.UI
                 // Unparsable text becomes 0 through ConvertDecimal. Empty text is replaced by the
                 // pattern string itself. For example, "12.5" with pattern "N2" shows "12.50" in
                 // the current culture.
-                this.Text = this.Text != "" ? ConvertDecimal(this.Text).ToString(FormatPattern).ToString() : FormatPattern;
+                this.Text = this.Text != "" ? ConvertDecimal(this.Text).ToString(FormatPattern) : FormatPattern;
             }
             catch(Exception ex)
             {
@@ -251,7 +251,7 @@ namespace PaymentConversionTool.UI
                 this.Text = defaultText;
             try
             {
-                this.Text = this.Text != "" ? ConvertDecimal(this.Text).ToString(FormatPattern).ToString() : FormatPattern;                
+                this.Text = this.Text != "" ? ConvertDecimal(this.Text).ToString(FormatPattern) : FormatPattern;                
             }
             catch (Exception ex)
             {
@@ -338,8 +338,7 @@ namespace PaymentConversionTool.UI
 
             // TextResult is the text the paste would produce, even for a rejected paste. Text
             // "1234" with selection start 1, length 2 and clipboard "9" gives "194".
-            var result = new PasteEventArgs(originalText, clipboardText, textResult, pasteReject);
-            return result;
+            return new PasteEventArgs(originalText, clipboardText, textResult, pasteReject);
         }
 
         #region Event methods
@@ -454,7 +453,7 @@ namespace PaymentConversionTool.UI
         }
 
         /// <summary>
-        /// Indicates why the a PasteRejected event occurred
+        /// Indicates why a PasteRejected event occurred
         /// </summary>
         public enum PasteRejectReasons
         {

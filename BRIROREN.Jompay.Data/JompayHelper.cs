@@ -629,11 +629,11 @@ namespace BRIROREN.Jompay.Data
             int count = 0;
             decimal amount = 0;
 
-            string h1 = "01"; //” Header 1
-            string d1 = "02"; //” Payment detail 1 - Mandatory for every payment record
-            string d2 = "04"; //” Payment detail 2 - Applicable if Payer provides email address
-            string payidcode = "CR"; //” Payment ID code (Payment Centre Reference No.)
-            string srcmode = "8"; // ” Source of mode - fix value = ‘8’–Software File Upload
+            string h1 = "01"; // Header 1
+            string d1 = "02"; // Payment detail 1 - Mandatory for every payment record
+            string d2 = "04"; // Payment detail 2 - Applicable if Payer provides email address
+            string payidcode = "CR"; // Payment ID code (Payment Centre Reference No.)
+            string srcmode = "8"; // Source of mode - fix value = ‘8’–Software File Upload
             // This is 33 blanks. The header uses the first 30 and each detail line uses all 33
             // plus the first 15, so its length is part of the record layout.
             string rsv = "                                 ";

@@ -139,7 +139,7 @@ namespace BRIROREN.Jompay.Data
                 if (softdelete)
                 {
                     _rec.UpdatedDate = DateTime.Now;
-                    _rec.RowStatus = "D";
+                    _rec.RowStatus = Globals.RowStatusDeleted;
                     response = component.UpdateRecord(_rec);
                 }
                 else

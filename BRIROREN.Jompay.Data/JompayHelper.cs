@@ -625,7 +625,6 @@ namespace BRIROREN.Jompay.Data
             StringBuilder sb = new StringBuilder();
             List<string> payload = new List<string>();
             List<string> rec_ids = new List<string>();
-            JompayPayment lastrec;
             int count = 0;
             decimal amount = 0;
 
@@ -666,7 +665,6 @@ namespace BRIROREN.Jompay.Data
                     // returns the response with Success left false.
                     amount += rec.Amount.Value;
                     rec_ids.Add(rec.Id.ToString());
-                    lastrec = rec;
                 }
 
                 // The header is built after the loop because it carries the record count and the

@@ -347,10 +347,10 @@ namespace BRIROREN.Jompay.Data
         }
 
         /// <summary>
-        /// Deletes every row whose BillerCode equals _id, so one call can remove several
+        /// Deletes every row whose BillerCode equals _billerCode, so one call can remove several
         /// favourites. The count of removed rows appears in Data.
         /// </summary>
-        public ApiResponse DeleteRecordByBillerCode(string _id)
+        public ApiResponse DeleteRecordByBillerCode(string _billerCode)
         {
             Resp = new ApiResponse();
             OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -362,7 +362,7 @@ namespace BRIROREN.Jompay.Data
                 string Query = string.Format("DELETE FROM {0} WHERE BillerCode=@Id", TableName);
 
                 cmd.CommandText = Query;
-                cmd.Parameters.AddWithValue("@Id", _id);
+                cmd.Parameters.AddWithValue("@Id", _billerCode);
                 cmd.Connection = conn;
 
                 int RecordCount = cmd.ExecuteNonQuery();

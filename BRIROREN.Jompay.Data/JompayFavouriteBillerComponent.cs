@@ -253,8 +253,6 @@ namespace BRIROREN.Jompay.Data
                 string Query = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, ColumnAssignment);
 
                 cmd.CommandText = Query;
-
-                cmd.CommandText = Query;
                 cmd.Parameters.AddWithValue("@BillerCode", _rec.BillerCode);
                 cmd.Parameters.AddWithValue("@BillerName", Utility.NullString( _rec.BillerName));
                 cmd.Parameters.AddWithValue("@UserId", Utility.NullString( _rec.UserId));

@@ -481,10 +481,10 @@ namespace BRIROREN.Jompay.Data
         }
 
         /// <summary>
-        /// Sets payer account and name on every id in _reclist. The SET parameters are added first
+        /// Sets payer account and name on every id in _idlist. The SET parameters are added first
         /// and the ids last, matching the order of the markers in the SQL.
         /// </summary>
-        public ApiResponse UpdateCompanyName(string _reclist, JompayPayment _rec)
+        public ApiResponse UpdateCompanyName(string _idlist, JompayPayment _rec)
         {
             Resp = new ApiResponse();
             OleDbConnection Conn = new OleDbConnection(ConnStr);
@@ -496,13 +496,13 @@ namespace BRIROREN.Jompay.Data
                 string Key = "FromAccount, FromName, UpdatedDate, UpdatedBy";
                 string strFormat = Utility.GetSqlFormat(Key);
                 string strQuery = "UPDATE {0} SET {1} Where ID in ({2})";
-                string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_reclist));
+                string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_idlist));
                 Cmd.CommandText = Sql;
                 Cmd.Parameters.AddWithValue("@FromAccount", Utility.NullString(_rec.FromAccount));
                 Cmd.Parameters.AddWithValue("@FromName", Utility.NullString(_rec.FromName));
                 Cmd.Parameters.AddWithValue("@UpdatedDate", Utility.NullString(_rec.UpdatedDate));
                 Cmd.Parameters.AddWithValue("@UpdatedBy", Utility.NullString(_rec.UpdatedBy));
-                AddIdParameters(Cmd, _reclist);
+                AddIdParameters(Cmd, _idlist);
                 Cmd.Connection = Conn;
 
                 int iRet = Cmd.ExecuteNonQuery();
@@ -538,10 +538,10 @@ namespace BRIROREN.Jompay.Data
         }
 
         /// <summary>
-        /// Stamps the export details on every id in _reclist. Ids go last to match the "IN (...)"
+        /// Stamps the export details on every id in _idlist. Ids go last to match the "IN (...)"
         /// markers after the SET list.
         /// </summary>
-        public ApiResponse UpdateExported(string _reclist, JompayPayment _rec)
+        public ApiResponse UpdateExported(string _idlist, JompayPayment _rec)
         {
             Resp = new ApiResponse();
             OleDbConnection Conn = new OleDbConnection(ConnStr);
@@ -553,7 +553,7 @@ namespace BRIROREN.Jompay.Data
                 string Key = "ValueDate, PayType, ExportFilename, ExportDate, UpdatedDate, UpdatedBy";
                 string strFormat = Utility.GetSqlFormat(Key);
                 string strQuery = "UPDATE {0} SET {1} Where ID in ({2})";
-                string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_reclist));
+                string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_idlist));
                 Cmd.CommandText = Sql;
                 Cmd.Parameters.AddWithValue("@ValueDate", Utility.NullString(_rec.ValueDate));
                 Cmd.Parameters.AddWithValue("@PayType", Utility.NullString(_rec.PayType));
@@ -561,7 +561,7 @@ namespace BRIROREN.Jompay.Data
                 Cmd.Parameters.AddWithValue("@ExportDate", Utility.NullString(_rec.ExportDate));
                 Cmd.Parameters.AddWithValue("@UpdatedDate", Utility.NullString(_rec.UpdatedDate));
                 Cmd.Parameters.AddWithValue("@UpdatedBy", Utility.NullString(_rec.UpdatedBy));
-                AddIdParameters(Cmd, _reclist);
+                AddIdParameters(Cmd, _idlist);
                 Cmd.Connection = Conn;
 
                 int iRet = Cmd.ExecuteNonQuery();

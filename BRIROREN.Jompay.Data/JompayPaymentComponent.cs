@@ -270,7 +270,7 @@ namespace BRIROREN.Jompay.Data
 
             // Column order here must match the order of the AddWithValue calls below, since the
             // twenty "?" markers are bound by position.
-            string Key = "[FromAccount], [FromName], [BillerCode], [BillerName], [ReceipientEmail], [RRN1], [RRN2], [Amount], [ValueDate], [PayType], [ExportFilename], [ExportDate], [ImportFilename], [ImportDate], [IsOnHold], [RowStatus], [CreatedDate], [CreatedBy], [UpdatedDate], [UpdatedBy]";
+            string ColumnNames = "[FromAccount], [FromName], [BillerCode], [BillerName], [ReceipientEmail], [RRN1], [RRN2], [Amount], [ValueDate], [PayType], [ExportFilename], [ExportDate], [ImportFilename], [ImportDate], [IsOnHold], [RowStatus], [CreatedDate], [CreatedBy], [UpdatedDate], [UpdatedBy]";
 
             OleDbConnection Conn = new OleDbConnection(ConnStr);
             try
@@ -279,7 +279,7 @@ namespace BRIROREN.Jompay.Data
                 Conn.Open();
 
                 string strQuery = "INSERT INTO {0} ({1}) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
-                string Sql = string.Format(strQuery, TableName, Key);
+                string Sql = string.Format(strQuery, TableName, ColumnNames);
                 Cmd.CommandText = Sql;
                 Cmd.Parameters.AddWithValue("@FromAccount", _rec.FromAccount);
                 Cmd.Parameters.AddWithValue("@FromName", Utility.NullString(_rec.FromName));
@@ -353,8 +353,8 @@ namespace BRIROREN.Jompay.Data
 
                 // Utility.GetSqlFormat builds the SET list from these names; the parameter calls
                 // below must follow the same order, with @Id last to match the WHERE slot.
-                string Key = "FromAccount, FromName, BillerCode, BillerName, ReceipientEmail, RRN1, RRN2, Amount, ValueDate, PayType, ExportFilename, ExportDate, ImportFilename, ImportDate, IsOnHold, RowStatus, CreatedDate, CreatedBy, UpdatedDate, UpdatedBy";
-                string strFormat = Utility.GetSqlFormat(Key);
+                string Cols = "FromAccount, FromName, BillerCode, BillerName, ReceipientEmail, RRN1, RRN2, Amount, ValueDate, PayType, ExportFilename, ExportDate, ImportFilename, ImportDate, IsOnHold, RowStatus, CreatedDate, CreatedBy, UpdatedDate, UpdatedBy";
+                string strFormat = Utility.GetSqlFormat(Cols);
                 string strQuery = "UPDATE {0} SET {1} Where ID=@Id";
                 string Sql = string.Format(strQuery, TableName, strFormat);
                 Cmd.CommandText = Sql;
@@ -429,12 +429,12 @@ namespace BRIROREN.Jompay.Data
                 OleDbCommand Cmd = Conn.CreateCommand();
                 Conn.Open();
 
-                string Key = "RowStatus, UpdatedDate, UpdatedBy";
+                string Cols = "RowStatus, UpdatedDate, UpdatedBy";
                 if (updateBillerName)
                 {
-                    Key = "BillerName, RowStatus, UpdatedDate, UpdatedBy";
+                    Cols = "BillerName, RowStatus, UpdatedDate, UpdatedBy";
                 }
-                string strFormat = Utility.GetSqlFormat(Key);
+                string strFormat = Utility.GetSqlFormat(Cols);
                 string strQuery = "UPDATE {0} SET {1} Where BillerCode=@Id";
                 string Sql = string.Format(strQuery, TableName, strFormat);
                 Cmd.CommandText = Sql;
@@ -493,8 +493,8 @@ namespace BRIROREN.Jompay.Data
                 OleDbCommand Cmd = Conn.CreateCommand();
                 Conn.Open();
 
-                string Key = "FromAccount, FromName, UpdatedDate, UpdatedBy";
-                string strFormat = Utility.GetSqlFormat(Key);
+                string Cols = "FromAccount, FromName, UpdatedDate, UpdatedBy";
+                string strFormat = Utility.GetSqlFormat(Cols);
                 string strQuery = "UPDATE {0} SET {1} Where ID in ({2})";
                 string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_idlist));
                 Cmd.CommandText = Sql;
@@ -550,8 +550,8 @@ namespace BRIROREN.Jompay.Data
                 OleDbCommand Cmd = Conn.CreateCommand();
                 Conn.Open();
 
-                string Key = "ValueDate, PayType, ExportFilename, ExportDate, UpdatedDate, UpdatedBy";
-                string strFormat = Utility.GetSqlFormat(Key);
+                string Cols = "ValueDate, PayType, ExportFilename, ExportDate, UpdatedDate, UpdatedBy";
+                string strFormat = Utility.GetSqlFormat(Cols);
                 string strQuery = "UPDATE {0} SET {1} Where ID in ({2})";
                 string Sql = string.Format(strQuery, TableName, strFormat, GetIdMarkers(_idlist));
                 Cmd.CommandText = Sql;

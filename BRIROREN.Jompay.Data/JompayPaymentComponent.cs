@@ -162,9 +162,7 @@ namespace BRIROREN.Jompay.Data
 
                 // The cast assumes the provider returns Count as a 32-bit int; any other boxed
                 // type throws InvalidCastException and lands in the catch with Success false.
-                int iCount = (int)Cmd.ExecuteScalar();
-
-                Resp.Data = iCount;
+                Resp.Data = (int)Cmd.ExecuteScalar();
                 Resp.Success = true;
             }
             catch (Exception ex)

@@ -5,16 +5,16 @@ namespace BRIROREN.Common.Interface
     /// </summary>
     public interface ICommonInterface
     {
-        ApiResponse AddSetting(ApplicationParameter _p1);
-        ApiResponse DeleteSetting(ApplicationParameter _p1);
+        ApiResponse AddSetting(ApplicationParameter parameter);
+        ApiResponse DeleteSetting(ApplicationParameter parameter);
         ApiResponse GetSetting();
-        ApiResponse GetSetting(string _id);
-        ApiResponse UpdateSetting(ApplicationParameter _p1);
+        ApiResponse GetSetting(string id);
+        ApiResponse UpdateSetting(ApplicationParameter parameter);
 
-        ApiResponse AddUser(ApplicationUser _p1);
-        ApiResponse DeleteUser(ApplicationUser _p1);
+        ApiResponse AddUser(ApplicationUser user);
+        ApiResponse DeleteUser(ApplicationUser user);
         ApiResponse GetUser();
-        ApiResponse GetUser(string _id);
-        ApiResponse UpdateUser(ApplicationUser _p1);
+        ApiResponse GetUser(string id);
+        ApiResponse UpdateUser(ApplicationUser user);
     }
 }

@@ -88,17 +88,17 @@ namespace PaymentConversionTool.Tests
         }
 
         [Fact]
-        public void DesEncryptBase64_DecryptsBackToTheText_WithAFreshCipherTextEachTime_AndOnlyWithItsPassword()
+        public void AesEncryptBase64_DecryptsBackToTheText_WithAFreshCipherTextEachTime_AndOnlyWithItsPassword()
         {
-            string first = Utility.DesEncryptBase64("Acct 1234-5678", "pw");
-            string second = Utility.DesEncryptBase64("Acct 1234-5678", "pw");
+            string first = Utility.AesEncryptBase64("Acct 1234-5678", "pw");
+            string second = Utility.AesEncryptBase64("Acct 1234-5678", "pw");
 
             Assert.NotEqual(first, second);
-            Assert.Equal("Acct 1234-5678", Utility.DesDecryptBase64(first, "pw"));
-            Assert.Equal("Acct 1234-5678", Utility.DesDecryptBase64(second, "pw"));
+            Assert.Equal("Acct 1234-5678", Utility.AesDecryptBase64(first, "pw"));
+            Assert.Equal("Acct 1234-5678", Utility.AesDecryptBase64(second, "pw"));
 
             string padded;
-            try { padded = Utility.DesDecryptBase64(first, "pwxxxxxx"); }
+            try { padded = Utility.AesDecryptBase64(first, "pwxxxxxx"); }
             catch (CryptographicException) { padded = null; }
             Assert.NotEqual("Acct 1234-5678", padded);
         }

@@ -158,7 +158,7 @@ namespace PaymentConversionTool
             return hashedPwd;
         }
 
-        public static string DesEncryptBase64(string message, string password)
+        public static string AesEncryptBase64(string message, string password)
         {
             // AES-256 with a key derived from the password (PBKDF2, random salt) and a random IV;
             // the result holds salt, IV and cipher text.
@@ -182,7 +182,7 @@ namespace PaymentConversionTool
             return Convert.ToBase64String(ret);
         }
 
-        public static string DesDecryptBase64(string encryptedMessage, string password)
+        public static string AesDecryptBase64(string encryptedMessage, string password)
         {
             byte[] data = Convert.FromBase64String(encryptedMessage);
             byte[] salt = new byte[16];

@@ -28,15 +28,15 @@ namespace BRIROREN.Common.Interface
             };
         }
 
-        public bool GetPermission(string _pm)
+        public bool GetPermission(string permissionName)
         {
-            if (this.PermissionList.ContainsKey(_pm)) return this.PermissionList[_pm];
+            if (this.PermissionList.ContainsKey(permissionName)) return this.PermissionList[permissionName];
             return false;
         }
 
-        public void SetPermission(string _pm, bool _bool)
+        public void SetPermission(string permissionName, bool value)
         {
-            this.PermissionList[_pm] = _bool;
+            this.PermissionList[permissionName] = value;
         }
 
         public string GetPermissionString()

@@ -20,11 +20,11 @@ namespace BRIROREN.Common.Interface
     {
         public AutodebitExportHeaderMap()
         {
-            Map(m => m.RecordType, true).Index(0);
-            Map(m => m.Source, true).Index(1);
-            Map(m => m.DebitType, true).Index(2);
-            Map(m => m.TotalTransactions, true).Index(3);
-            Map(m => m.ApplicantEmail, true).Index(4);
+            Map(m => m.RecordType).Index(0);
+            Map(m => m.Source).Index(1);
+            Map(m => m.DebitType).Index(2);
+            Map(m => m.TotalTransactions).Index(3);
+            Map(m => m.ApplicantEmail).Index(4);
         }
     }
 
@@ -54,23 +54,23 @@ namespace BRIROREN.Common.Interface
     {
         public AutodebitExportMsgBodyMap()
         {
-            Map(m => m.RecordType, true).Index(0);
-            Map(m => m.MerchantCode, true).Index(1);
-            Map(m => m.ProductCode, true).Index(2);
-            Map(m => m.ConsentId, true).Index(3);
-            Map(m => m.CreditorAccountNumber, true).Index(4);
-            Map(m => m.CreditorAccountType, true).Index(5);
-            Map(m => m.Currency, true).Index(6);
-            Map(m => m.Amount, true).Index(7);
-            Map(m => m.ValueDate, true).Index(8);
-            Map(m => m.CategoryPurpose, true).Index(9);
-            Map(m => m.CategorySubPurpose, true).Index(10);
-            Map(m => m.BeneficialEmail, true).Index(11);
-            Map(m => m.Reserve1, true).Ignore();
-            Map(m => m.Reserve2, true).Ignore();
-            Map(m => m.Reserve3, true).Ignore();
-            Map(m => m.Reserve4, true).Ignore();
-            Map(m => m.Reserve5, true).Ignore();
+            Map(m => m.RecordType).Index(0);
+            Map(m => m.MerchantCode).Index(1);
+            Map(m => m.ProductCode).Index(2);
+            Map(m => m.ConsentId).Index(3);
+            Map(m => m.CreditorAccountNumber).Index(4);
+            Map(m => m.CreditorAccountType).Index(5);
+            Map(m => m.Currency).Index(6);
+            Map(m => m.Amount).Index(7);
+            Map(m => m.ValueDate).Index(8);
+            Map(m => m.CategoryPurpose).Index(9);
+            Map(m => m.CategorySubPurpose).Index(10);
+            Map(m => m.BeneficialEmail).Index(11);
+            Map(m => m.Reserve1).Ignore();
+            Map(m => m.Reserve2).Ignore();
+            Map(m => m.Reserve3).Ignore();
+            Map(m => m.Reserve4).Ignore();
+            Map(m => m.Reserve5).Ignore();
         }
     }
 }

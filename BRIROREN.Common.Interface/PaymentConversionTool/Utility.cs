@@ -13,7 +13,7 @@ namespace PaymentConversionTool
         public static BRIROREN.Common.Interface.CompanyProfile ActiveCompany;
 
         public static string ApplicationName = "Payment Creation Tool";
-        public static string CompanyName = "Not Defined";
+        public static string CompanyName = CompanyNameDefault;
         public static string UserName = "";
         public static string UserId = "";
         public static string MachineName = "";
@@ -257,17 +257,17 @@ namespace PaymentConversionTool
 
         public static object NullString(object obj)
         {
-            if ((obj) == null) return System.DBNull.Value;
+            if (obj == null) return System.DBNull.Value;
             else return obj.ToString();
         }
         public static DateTime? GetDate(object obj)
         {
             DateTime? dt = null;
-            if ((obj) != null)
+            if (obj != null)
             {
                 DateTime dtt;
                 DateTime.TryParse(obj.ToString(), out dtt);
-                if (dtt != new DateTime(0))
+                if (dtt != DateTime.MinValue)
                 {
                     dt = dtt;
                 }
@@ -278,7 +278,7 @@ namespace PaymentConversionTool
         public static bool GetBool(object obj)
         {
             bool b = false;
-            if ((obj) != null)
+            if (obj != null)
             {
                 bool.TryParse(obj.ToString(), out b);
             }
@@ -287,7 +287,7 @@ namespace PaymentConversionTool
         public static decimal? GetDecimal(object obj)
         {
             decimal? d = null;
-            if ((obj) != null)
+            if (obj != null)
             {
                 decimal dd;
                 decimal.TryParse(obj.ToString(), out dd);
@@ -298,7 +298,7 @@ namespace PaymentConversionTool
         public static int GetInteger(object obj)
         {
             int i = 0;
-            if ((obj) != null)
+            if (obj != null)
             {
                 int.TryParse(obj.ToString(), out i);
             }

@@ -80,7 +80,6 @@ namespace PaymentConversionTool
 
     public static class Utility
     {
-        // Importer su Functionss
         public static string InitIV(string encodedString)
         {
             string k = Base64Decode(Globals.DKey);
@@ -466,16 +465,16 @@ namespace PaymentConversionTool
             // Read the error first
             while (!process.StandardError.EndOfStream)
             {
-                string l = process.StandardError.ReadLine();
-                System.Diagnostics.Debug.WriteLine(l);
-                msg += l;
+                string line = process.StandardError.ReadLine();
+                System.Diagnostics.Debug.WriteLine(line);
+                msg += line;
             }
 
             while (!process.StandardOutput.EndOfStream)
             {
-                string l = process.StandardOutput.ReadLine();
-                System.Diagnostics.Debug.WriteLine(l);
-                msg += l;
+                string line = process.StandardOutput.ReadLine();
+                System.Diagnostics.Debug.WriteLine(line);
+                msg += line;
             }
             message = msg;
             process.WaitForExit();
@@ -486,9 +485,8 @@ namespace PaymentConversionTool
 
         public static bool GPGCanDecryptFile(string filetocheck)
         {
-            var rply = false;
             if (System.IO.File.Exists(filetocheck)) return true;
-            return rply;
+            return false;
         }
         #endregion
     }

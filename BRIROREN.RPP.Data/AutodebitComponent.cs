@@ -29,7 +29,7 @@ namespace BRIROREN.RPP.Data
         /// </summary>
         private static string ConnStr = "";
         /*table name*/
-        private static string TableName = "[" + "AutoDebitPayment" + "]";
+        private static string TableName = "[AutoDebitPayment]";
         /// <summary>
         /// Each public method replaces this with a new response first, so a response returned
         /// earlier stays unchanged by later calls.

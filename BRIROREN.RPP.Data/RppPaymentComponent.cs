@@ -84,9 +84,8 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                // A State of 0 is Closed. The connection is closed on every path, whether or not
-                // the query succeeded.
-                if (conn.State != 0) conn.Close();
+                // The connection is closed on every path, whether or not the query succeeded.
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
             return Resp;
         }
@@ -139,7 +138,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
             return Resp;
         }
@@ -431,7 +430,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -613,7 +612,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -678,7 +677,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -747,7 +746,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -805,7 +804,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -855,7 +854,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -904,7 +903,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;
@@ -964,7 +963,7 @@ namespace BRIROREN.RPP.Data
             }
             finally
             {
-                if (conn.State != 0) conn.Close();
+                if (conn.State != ConnectionState.Closed) conn.Close();
             }
 
             return Resp;

@@ -215,29 +215,29 @@ namespace BRIROREN.RPP.Data {
 			string UpdatedDate = "UpdatedDate";
 			string UpdatedBy = "UpdatedBy";
 
-			System.Text.StringBuilder sb1 = new System.Text.StringBuilder();
-			sb1.AppendFormat("[{0}], ", PaymentToType);
-			sb1.AppendFormat("[{0}], ", AccountNumber);
-			sb1.AppendFormat("[{0}], ", BankCode);
-			sb1.AppendFormat("[{0}], ", BankName);
-			sb1.AppendFormat("[{0}], ", Currency);
-			sb1.AppendFormat("[{0}], ", Amount);
-			sb1.AppendFormat("[{0}], ", SecondValidationRequired);
-			sb1.AppendFormat("[{0}], ", ValidationIdType);
-			sb1.AppendFormat("[{0}], ", ValidationId);
-			sb1.AppendFormat("[{0}], ", RecipientReference);
-			sb1.AppendFormat("[{0}], ", OtherPaymentInstruction);
-			sb1.AppendFormat("[{0}], ", BeneficialEmail);
-			sb1.AppendFormat("[{0}], ", CategoryPurpose);
-			sb1.AppendFormat("[{0}], ", CategorySubPurpose);
-			sb1.AppendFormat("[{0}], ", CountryIssuance);
-			sb1.AppendFormat("[{0}], ", RowStatus);
-			sb1.AppendFormat("[{0}], ", CreatedDate);
-			sb1.AppendFormat("[{0}], ", CreatedBy);
-			sb1.AppendFormat("[{0}], ", UpdatedDate);
-			sb1.AppendFormat("[{0}] ", UpdatedBy);
+			System.Text.StringBuilder columns = new System.Text.StringBuilder();
+			columns.AppendFormat("[{0}], ", PaymentToType);
+			columns.AppendFormat("[{0}], ", AccountNumber);
+			columns.AppendFormat("[{0}], ", BankCode);
+			columns.AppendFormat("[{0}], ", BankName);
+			columns.AppendFormat("[{0}], ", Currency);
+			columns.AppendFormat("[{0}], ", Amount);
+			columns.AppendFormat("[{0}], ", SecondValidationRequired);
+			columns.AppendFormat("[{0}], ", ValidationIdType);
+			columns.AppendFormat("[{0}], ", ValidationId);
+			columns.AppendFormat("[{0}], ", RecipientReference);
+			columns.AppendFormat("[{0}], ", OtherPaymentInstruction);
+			columns.AppendFormat("[{0}], ", BeneficialEmail);
+			columns.AppendFormat("[{0}], ", CategoryPurpose);
+			columns.AppendFormat("[{0}], ", CategorySubPurpose);
+			columns.AppendFormat("[{0}], ", CountryIssuance);
+			columns.AppendFormat("[{0}], ", RowStatus);
+			columns.AppendFormat("[{0}], ", CreatedDate);
+			columns.AppendFormat("[{0}], ", CreatedBy);
+			columns.AppendFormat("[{0}], ", UpdatedDate);
+			columns.AppendFormat("[{0}] ", UpdatedBy);
 
-			// Twenty positional markers, one for each column in sb1. The column list, these
+			// Twenty positional markers, one for each of the columns. The column list, these
 			// markers and the parameter calls below must stay in the same order and have the same
 			// count.
 			string val = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
@@ -249,7 +249,7 @@ namespace BRIROREN.RPP.Data {
 
 				con.Open();
 				string sql = "INSERT INTO {0} ({1}) VALUES ({2})";
-				string sqlcmd = string.Format(sql, TableName, sb1, val);
+				string sqlcmd = string.Format(sql, TableName, columns, val);
 
 				cmd.CommandText = sqlcmd;
 
@@ -334,27 +334,27 @@ namespace BRIROREN.RPP.Data {
 				string UpdatedDate = "UpdatedDate";
 				string UpdatedBy = "UpdatedBy";
 
-				System.Text.StringBuilder sb1 = new System.Text.StringBuilder();
-				sb1.AppendFormat("{0}, ", PaymentToType);
-				sb1.AppendFormat("{0}, ", AccountNumber);
-				sb1.AppendFormat("{0}, ", BankCode);
-				sb1.AppendFormat("{0}, ", BankName);
-				sb1.AppendFormat("{0}, ", Currency);
-				sb1.AppendFormat("{0}, ", Amount);
-				sb1.AppendFormat("{0}, ", SecondValidationRequired);
-				sb1.AppendFormat("{0}, ", ValidationIdType);
-				sb1.AppendFormat("{0}, ", ValidationId);
-				sb1.AppendFormat("{0}, ", RecipientReference);
-				sb1.AppendFormat("{0}, ", OtherPaymentInstruction);
-				sb1.AppendFormat("{0}, ", BeneficialEmail);
-				sb1.AppendFormat("{0}, ", CategoryPurpose);
-				sb1.AppendFormat("{0}, ", CategorySubPurpose);
-				sb1.AppendFormat("{0}, ", CountryIssuance);
-				sb1.AppendFormat("{0}, ", RowStatus);
-				sb1.AppendFormat("{0}, ", CreatedDate);
-				sb1.AppendFormat("{0}, ", CreatedBy);
-				sb1.AppendFormat("{0}, ", UpdatedDate);
-				sb1.AppendFormat("{0} ", UpdatedBy);
+				System.Text.StringBuilder columns = new System.Text.StringBuilder();
+				columns.AppendFormat("{0}, ", PaymentToType);
+				columns.AppendFormat("{0}, ", AccountNumber);
+				columns.AppendFormat("{0}, ", BankCode);
+				columns.AppendFormat("{0}, ", BankName);
+				columns.AppendFormat("{0}, ", Currency);
+				columns.AppendFormat("{0}, ", Amount);
+				columns.AppendFormat("{0}, ", SecondValidationRequired);
+				columns.AppendFormat("{0}, ", ValidationIdType);
+				columns.AppendFormat("{0}, ", ValidationId);
+				columns.AppendFormat("{0}, ", RecipientReference);
+				columns.AppendFormat("{0}, ", OtherPaymentInstruction);
+				columns.AppendFormat("{0}, ", BeneficialEmail);
+				columns.AppendFormat("{0}, ", CategoryPurpose);
+				columns.AppendFormat("{0}, ", CategorySubPurpose);
+				columns.AppendFormat("{0}, ", CountryIssuance);
+				columns.AppendFormat("{0}, ", RowStatus);
+				columns.AppendFormat("{0}, ", CreatedDate);
+				columns.AppendFormat("{0}, ", CreatedBy);
+				columns.AppendFormat("{0}, ", UpdatedDate);
+				columns.AppendFormat("{0} ", UpdatedBy);
 
 				OleDbCommand oCmd = OleDBConn.CreateCommand();
 
@@ -362,7 +362,7 @@ namespace BRIROREN.RPP.Data {
 				// Utility.GetSqlFormat turns the plain column list into the SET clause. The
 				// parameters added below must match the order of that clause, with @Id last,
 				// because it comes last in the SQL.
-				string am = Utility.GetSqlFormat(sb1.ToString());
+				string am = Utility.GetSqlFormat(columns.ToString());
 				string sqlcmd1 = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, am);
 				oCmd.CommandText = sqlcmd1;
 				oCmd.Parameters.AddWithValue("@" + PaymentToType, _rec.PaymentToType);

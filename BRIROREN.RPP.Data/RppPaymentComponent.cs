@@ -289,51 +289,51 @@ namespace BRIROREN.RPP.Data
             string strSumUpInvTotal = "SumUpInvTotal";
             string strCountryIssuance = "CountryIssuance";
 
-            StringBuilder str1 = new StringBuilder();
-            str1.AppendFormat("[{0}], ", strCompanyName);
-            str1.AppendFormat("[{0}], ", strPaymentToType);
-            str1.AppendFormat("[{0}], ", strAccountNumber);
-            str1.AppendFormat("[{0}], ", strBankCode);
-            str1.AppendFormat("[{0}], ", strBankName);
-            str1.AppendFormat("[{0}], ", strCurrency);
-            str1.AppendFormat("[{0}], ", strAmount);
-            str1.AppendFormat("[{0}], ", strValueDate);
-            str1.AppendFormat("[{0}], ", strSecondValidationRequired);
-            str1.AppendFormat("[{0}], ", strValidationIdType);
-            str1.AppendFormat("[{0}], ", strValidationId);
-            str1.AppendFormat("[{0}], ", strRecipientReference);
-            str1.AppendFormat("[{0}], ", strOtherPaymentInstruction);
-            str1.AppendFormat("[{0}], ", strBeneficialEmail);
-            str1.AppendFormat("[{0}], ", strCategoryPurpose);
-            str1.AppendFormat("[{0}], ", strCategorySubPurpose);
-            str1.AppendFormat("[{0}], ", strInvoice1Date);
-            str1.AppendFormat("[{0}], ", strInvoice1Number);
-            str1.AppendFormat("[{0}], ", strInvoice1Amount);
-            str1.AppendFormat("[{0}], ", strInvoice1Description);
-            str1.AppendFormat("[{0}], ", strInvoice2Date);
-            str1.AppendFormat("[{0}], ", strInvoice2Number);
-            str1.AppendFormat("[{0}], ", strInvoice2Amount);
-            str1.AppendFormat("[{0}], ", strInvoice2Description);
-            str1.AppendFormat("[{0}], ", strInvoice3Date);
-            str1.AppendFormat("[{0}], ", strInvoice3Number);
-            str1.AppendFormat("[{0}], ", strInvoice3Amount);
-            str1.AppendFormat("[{0}], ", strInvoice3Description);
-            str1.AppendFormat("[{0}], ", strPrintDate);
-            str1.AppendFormat("[{0}], ", strPrintBy);
-            str1.AppendFormat("[{0}], ", strImportFilename);
-            str1.AppendFormat("[{0}], ", strImportDate);
-            str1.AppendFormat("[{0}], ", strImportBy);
-            str1.AppendFormat("[{0}], ", strRowStatus);
-            str1.AppendFormat("[{0}], ", strCreatedDate);
-            str1.AppendFormat("[{0}], ", strCreatedBy);
-            str1.AppendFormat("[{0}], ", strUpdatedDate);
-            str1.AppendFormat("[{0}], ", strUpdatedBy);
-            str1.AppendFormat("[{0}], ", strPayType);
-            str1.AppendFormat("[{0}], ", strSumUpInvTotal);
-            str1.AppendFormat("[{0}]", strCountryIssuance);
+            StringBuilder columns = new StringBuilder();
+            columns.AppendFormat("[{0}], ", strCompanyName);
+            columns.AppendFormat("[{0}], ", strPaymentToType);
+            columns.AppendFormat("[{0}], ", strAccountNumber);
+            columns.AppendFormat("[{0}], ", strBankCode);
+            columns.AppendFormat("[{0}], ", strBankName);
+            columns.AppendFormat("[{0}], ", strCurrency);
+            columns.AppendFormat("[{0}], ", strAmount);
+            columns.AppendFormat("[{0}], ", strValueDate);
+            columns.AppendFormat("[{0}], ", strSecondValidationRequired);
+            columns.AppendFormat("[{0}], ", strValidationIdType);
+            columns.AppendFormat("[{0}], ", strValidationId);
+            columns.AppendFormat("[{0}], ", strRecipientReference);
+            columns.AppendFormat("[{0}], ", strOtherPaymentInstruction);
+            columns.AppendFormat("[{0}], ", strBeneficialEmail);
+            columns.AppendFormat("[{0}], ", strCategoryPurpose);
+            columns.AppendFormat("[{0}], ", strCategorySubPurpose);
+            columns.AppendFormat("[{0}], ", strInvoice1Date);
+            columns.AppendFormat("[{0}], ", strInvoice1Number);
+            columns.AppendFormat("[{0}], ", strInvoice1Amount);
+            columns.AppendFormat("[{0}], ", strInvoice1Description);
+            columns.AppendFormat("[{0}], ", strInvoice2Date);
+            columns.AppendFormat("[{0}], ", strInvoice2Number);
+            columns.AppendFormat("[{0}], ", strInvoice2Amount);
+            columns.AppendFormat("[{0}], ", strInvoice2Description);
+            columns.AppendFormat("[{0}], ", strInvoice3Date);
+            columns.AppendFormat("[{0}], ", strInvoice3Number);
+            columns.AppendFormat("[{0}], ", strInvoice3Amount);
+            columns.AppendFormat("[{0}], ", strInvoice3Description);
+            columns.AppendFormat("[{0}], ", strPrintDate);
+            columns.AppendFormat("[{0}], ", strPrintBy);
+            columns.AppendFormat("[{0}], ", strImportFilename);
+            columns.AppendFormat("[{0}], ", strImportDate);
+            columns.AppendFormat("[{0}], ", strImportBy);
+            columns.AppendFormat("[{0}], ", strRowStatus);
+            columns.AppendFormat("[{0}], ", strCreatedDate);
+            columns.AppendFormat("[{0}], ", strCreatedBy);
+            columns.AppendFormat("[{0}], ", strUpdatedDate);
+            columns.AppendFormat("[{0}], ", strUpdatedBy);
+            columns.AppendFormat("[{0}], ", strPayType);
+            columns.AppendFormat("[{0}], ", strSumUpInvTotal);
+            columns.AppendFormat("[{0}]", strCountryIssuance);
 
             // OLE DB binds "?" markers by position, not by name, so this list must hold exactly
-            // one marker per column named in str1 (41 here) and the parameters below must be added
+            // one marker per column listed in columns (41 here) and the parameters below must be added
             // in the same order as those columns. The "@" names given to AddWithValue are only
             // labels and do not affect the binding.
             string param = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
@@ -348,10 +348,10 @@ namespace BRIROREN.RPP.Data
                 conn.Open();
 
                 string strInsert = @"INSERT INTO {0} ({1}) VALUES ({2})";
-                string sqlInsert = string.Format(strInsert, TableName, str1, param);
+                string sqlInsert = string.Format(strInsert, TableName, columns, param);
 
                 cmd.CommandText = sqlInsert;
-                // The parameters are added in the same order as the column list in str1. Moving,
+                // The parameters are added in the same order as the columns. Moving,
                 // adding or removing one here without the same change there shifts every later
                 // value into the wrong column.
                 cmd.Parameters.AddWithValue("@" + strCompanyName, _rec.CompanyName);
@@ -488,56 +488,56 @@ namespace BRIROREN.RPP.Data
                 string strSumUpInvTotal = "SumUpInvTotal";
                 string strCountryIssuance = "CountryIssuance";
 
-                StringBuilder str1 = new StringBuilder();
-                str1.AppendFormat("{0}, ", strCompanyName);
-                str1.AppendFormat("{0}, ", strPaymentToType);
-                str1.AppendFormat("{0}, ", strAccountNumber);
-                str1.AppendFormat("{0}, ", strBankCode);
-                str1.AppendFormat("{0}, ", strBankName);
-                str1.AppendFormat("{0}, ", strCurrency);
-                str1.AppendFormat("{0}, ", strAmount);
-                str1.AppendFormat("{0}, ", strValueDate);
-                str1.AppendFormat("{0}, ", strSecondValidationRequired);
-                str1.AppendFormat("{0}, ", strValidationIdType);
-                str1.AppendFormat("{0}, ", strValidationId);
-                str1.AppendFormat("{0}, ", strRecipientReference);
-                str1.AppendFormat("{0}, ", strOtherPaymentInstruction);
-                str1.AppendFormat("{0}, ", strBeneficialEmail);
-                str1.AppendFormat("{0}, ", strCategoryPurpose);
-                str1.AppendFormat("{0}, ", strCategorySubPurpose);
-                str1.AppendFormat("{0}, ", strInvoice1Date);
-                str1.AppendFormat("{0}, ", strInvoice1Number);
-                str1.AppendFormat("{0}, ", strInvoice1Amount);
-                str1.AppendFormat("{0}, ", strInvoice1Description);
-                str1.AppendFormat("{0}, ", strInvoice2Date);
-                str1.AppendFormat("{0}, ", strInvoice2Number);
-                str1.AppendFormat("{0}, ", strInvoice2Amount);
-                str1.AppendFormat("{0}, ", strInvoice2Description);
-                str1.AppendFormat("{0}, ", strInvoice3Date);
-                str1.AppendFormat("{0}, ", strInvoice3Number);
-                str1.AppendFormat("{0}, ", strInvoice3Amount);
-                str1.AppendFormat("{0}, ", strInvoice3Description);
-                str1.AppendFormat("{0}, ", strPrintDate);
-                str1.AppendFormat("{0}, ", strPrintBy);
-                str1.AppendFormat("{0}, ", strImportFilename);
-                str1.AppendFormat("{0}, ", strImportDate);
-                str1.AppendFormat("{0}, ", strImportBy);
-                str1.AppendFormat("{0}, ", strRowStatus);
-                str1.AppendFormat("{0}, ", strCreatedDate);
-                str1.AppendFormat("{0}, ", strCreatedBy);
-                str1.AppendFormat("{0}, ", strUpdatedDate);
-                str1.AppendFormat("{0}, ", strUpdatedBy);
-                str1.AppendFormat("{0}, ", strPayType);
-                str1.AppendFormat("{0}, ", strSumUpInvTotal);
-                str1.AppendFormat("{0}", strCountryIssuance);
+                StringBuilder columns = new StringBuilder();
+                columns.AppendFormat("{0}, ", strCompanyName);
+                columns.AppendFormat("{0}, ", strPaymentToType);
+                columns.AppendFormat("{0}, ", strAccountNumber);
+                columns.AppendFormat("{0}, ", strBankCode);
+                columns.AppendFormat("{0}, ", strBankName);
+                columns.AppendFormat("{0}, ", strCurrency);
+                columns.AppendFormat("{0}, ", strAmount);
+                columns.AppendFormat("{0}, ", strValueDate);
+                columns.AppendFormat("{0}, ", strSecondValidationRequired);
+                columns.AppendFormat("{0}, ", strValidationIdType);
+                columns.AppendFormat("{0}, ", strValidationId);
+                columns.AppendFormat("{0}, ", strRecipientReference);
+                columns.AppendFormat("{0}, ", strOtherPaymentInstruction);
+                columns.AppendFormat("{0}, ", strBeneficialEmail);
+                columns.AppendFormat("{0}, ", strCategoryPurpose);
+                columns.AppendFormat("{0}, ", strCategorySubPurpose);
+                columns.AppendFormat("{0}, ", strInvoice1Date);
+                columns.AppendFormat("{0}, ", strInvoice1Number);
+                columns.AppendFormat("{0}, ", strInvoice1Amount);
+                columns.AppendFormat("{0}, ", strInvoice1Description);
+                columns.AppendFormat("{0}, ", strInvoice2Date);
+                columns.AppendFormat("{0}, ", strInvoice2Number);
+                columns.AppendFormat("{0}, ", strInvoice2Amount);
+                columns.AppendFormat("{0}, ", strInvoice2Description);
+                columns.AppendFormat("{0}, ", strInvoice3Date);
+                columns.AppendFormat("{0}, ", strInvoice3Number);
+                columns.AppendFormat("{0}, ", strInvoice3Amount);
+                columns.AppendFormat("{0}, ", strInvoice3Description);
+                columns.AppendFormat("{0}, ", strPrintDate);
+                columns.AppendFormat("{0}, ", strPrintBy);
+                columns.AppendFormat("{0}, ", strImportFilename);
+                columns.AppendFormat("{0}, ", strImportDate);
+                columns.AppendFormat("{0}, ", strImportBy);
+                columns.AppendFormat("{0}, ", strRowStatus);
+                columns.AppendFormat("{0}, ", strCreatedDate);
+                columns.AppendFormat("{0}, ", strCreatedBy);
+                columns.AppendFormat("{0}, ", strUpdatedDate);
+                columns.AppendFormat("{0}, ", strUpdatedBy);
+                columns.AppendFormat("{0}, ", strPayType);
+                columns.AppendFormat("{0}, ", strSumUpInvTotal);
+                columns.AppendFormat("{0}", strCountryIssuance);
 
                 OleDbCommand cmd = conn.CreateCommand();
                 conn.Open();
 
                 // GetSqlFormat turns the comma-separated column names into the SET clause. The
                 // parameters below are bound by position, so they must follow the same order as
-                // str1, with the @Id for the WHERE clause added last.
-                var sqlformat = Utility.GetSqlFormat(str1.ToString());
+                // columns, with the @Id for the WHERE clause added last.
+                var sqlformat = Utility.GetSqlFormat(columns.ToString());
                 string query = string.Format(@"UPDATE {0} SET {1} Where ID=@Id", TableName, sqlformat);
                 cmd.CommandText = query;
 

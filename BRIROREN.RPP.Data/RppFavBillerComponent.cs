@@ -311,7 +311,7 @@ namespace BRIROREN.RPP.Data {
 		public ApiResponse UpdateRecord(RppFavouriteBiller _rec) {
 			Resp = new ApiResponse();
 
-			OleDbConnection OleDBConn = new OleDbConnection(ConnStr);
+			OleDbConnection OleDbConn = new OleDbConnection(ConnStr);
 			try {
 				string PaymentToType = "PaymentToType";
 				string AccountNumber = "AccountNumber";
@@ -356,15 +356,15 @@ namespace BRIROREN.RPP.Data {
 				columns.AppendFormat("{0}, ", UpdatedDate);
 				columns.AppendFormat("{0} ", UpdatedBy);
 
-				OleDbCommand oCmd = OleDBConn.CreateCommand();
+				OleDbCommand oCmd = OleDbConn.CreateCommand();
 
-				OleDBConn.Open();
+				OleDbConn.Open();
 				// Utility.GetSqlFormat turns the plain column list into the SET clause. The
 				// parameters added below must match the order of that clause, with @Id last,
 				// because it comes last in the SQL.
-				string am = Utility.GetSqlFormat(columns.ToString());
-				string sqlcmd1 = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, am);
-				oCmd.CommandText = sqlcmd1;
+				string setClause = Utility.GetSqlFormat(columns.ToString());
+				string sqlcmd = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, setClause);
+				oCmd.CommandText = sqlcmd;
 				oCmd.Parameters.AddWithValue("@" + PaymentToType, _rec.PaymentToType);
 				oCmd.Parameters.AddWithValue("@" + AccountNumber, _rec.AccountNumber);
 				oCmd.Parameters.AddWithValue("@" + BankCode, Utility.NullString(_rec.BankCode));
@@ -388,7 +388,7 @@ namespace BRIROREN.RPP.Data {
 				// Added last to match the WHERE placeholder, which follows the SET clause.
 				oCmd.Parameters.AddWithValue("@Id", _rec.Id.ToString());
 
-				oCmd.Connection = OleDBConn;
+				oCmd.Connection = OleDbConn;
 				int result = oCmd.ExecuteNonQuery();
 				if (result > 0) {
 					Resp.Message = result + " Record Updated";
@@ -404,7 +404,7 @@ namespace BRIROREN.RPP.Data {
 				logger.LogException(e, System.Reflection.MethodBase.GetCurrentMethod().Name);
 
 			} finally {
-				if (OleDBConn.State != ConnectionState.Closed) OleDBConn.Close();
+				if (OleDbConn.State != ConnectionState.Closed) OleDbConn.Close();
 			}
 			return Resp;
 		}

@@ -756,7 +756,7 @@ namespace BRIROREN.RPP.Data
         /// Writes the same company name (_rec.FromName) and updater onto every row in the
         /// comma-separated id list.
         /// </summary>
-        public ApiResponse UpdateCompanyName(string _reclist, JompayPayment _rec)
+        public ApiResponse UpdateCompanyName(string _idlist, JompayPayment _rec)
         {
             Resp = new ApiResponse();
 
@@ -772,7 +772,7 @@ namespace BRIROREN.RPP.Data
                 // The id list is passed through ToIdList so that only numbers are placed into the
                 // IN clause. If that list comes out empty, the statement ends as "IN ()" and the
                 // database rejects it.
-                string query = string.Format(@"UPDATE {0} SET {1} Where ID in ({2})", TableName, sqlformat, ToIdList(_reclist));
+                string query = string.Format(@"UPDATE {0} SET {1} Where ID in ({2})", TableName, sqlformat, ToIdList(_idlist));
                 cmd.CommandText = query;
 
                 cmd.Parameters.AddWithValue("@CompanyName", Utility.NullString(_rec.FromName));

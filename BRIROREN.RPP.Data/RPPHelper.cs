@@ -547,16 +547,16 @@ namespace BRIROREN.RPP.Data
         public static RppFavouriteBiller GetDuitNowTransferFavBiller(string id)
         {
             var comp = new RppFavBillerComponent();
-            var codetable = new RppFavouriteBiller();
+            var rec = new RppFavouriteBiller();
             var response = comp.GetRecord(id);
             if (response.Success)
             {
                 var items = response.Data as IEnumerable<RppFavouriteBiller>;
                 if (items != null)
                 {
-                    codetable = items.FirstOrDefault();
+                    rec = items.FirstOrDefault();
                 }
-                return codetable;
+                return rec;
             }
             else
             {
@@ -1566,16 +1566,16 @@ namespace BRIROREN.RPP.Data
         public static AutoDebitFavouriteBiller GetAutoDebitFavBiller(string id)
         {
             var comp = new AutodebitFavBillerComponent();
-            var codetable = new AutoDebitFavouriteBiller();
+            var rec = new AutoDebitFavouriteBiller();
             var response = comp.GetRecord(id);
             if (response.Success)
             {
                 var items = response.Data as IEnumerable<AutoDebitFavouriteBiller>;
                 if (items != null)
                 {
-                    codetable = items.FirstOrDefault();
+                    rec = items.FirstOrDefault();
                 }
-                return codetable;
+                return rec;
             }
             else
             {
@@ -1999,20 +1999,20 @@ namespace BRIROREN.RPP.Data
             var gpgPath = Globals.GPGPath + "gpg.exe";
 
             //Test if file exist and valid for decryption
-            var xmsg = "";
+            var message = "";
             // The decrypted output always goes to "tmp.out", a relative path in the process's
             // current working directory rather than beside the input file. A second decryption
             // running at the same time would share that one file.
-            var status = Utility.GPGDecryptFile(gpgPath, encryptedpaymentfile, "tmp.out", "mygiro_normal", Globals.GPGDKey, out xmsg);
+            var status = Utility.GPGDecryptFile(gpgPath, encryptedpaymentfile, "tmp.out", "mygiro_normal", Globals.GPGDKey, out message);
             // A non-zero status is only logged as a warning here. It is returned to the caller
             // unchanged, and 0 means success.
             if (status != 0)
             {
-                logger.LogWarning(xmsg, MethodBase.GetCurrentMethod().Name);
+                logger.LogWarning(message, MethodBase.GetCurrentMethod().Name);
             }
             else
             {
-                logger.LogDebug(xmsg, MethodBase.GetCurrentMethod().Name);
+                logger.LogDebug(message, MethodBase.GetCurrentMethod().Name);
             }
 
             // The output file is read even when the decrypt status is non-zero. Callers must check

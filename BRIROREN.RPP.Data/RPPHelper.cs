@@ -256,9 +256,9 @@ namespace BRIROREN.RPP.Data
             // Message keeps this initial text even on success. Callers should look at Success, not
             // Message.
             response.Message = "Not implemented.";
-            var recordType1 = "0";
-            var recordType2 = "1";
-            var recordType3 = "2";
+            var headerRecordType = "0";
+            var msgRecordType = "1";
+            var invoiceRecordType = "2";
 
             logger.LogDebug(String.Format("Generate DuitNow Transfer Payment Export Data."), MethodBase.GetCurrentMethod().Name);
 
@@ -271,7 +271,7 @@ namespace BRIROREN.RPP.Data
 
                 var header = new RppPaymentExportHeader
                 {
-                    RecordType = recordType1,
+                    RecordType = headerRecordType,
                     Source = "01",
                     DebitType = "M",
                     TotalTransactions = reclist.ToList().Count(),
@@ -285,7 +285,7 @@ namespace BRIROREN.RPP.Data
 
                     var transfermsg = new RppPaymentExportMsgBody
                     {
-                        RecordType = recordType2,
+                        RecordType = msgRecordType,
                         DebtorAccountNumber = activeCompany.RPPAccountNumber,
                         DebtorAccountCurrency = item.Currency,
                         PaymentCurrency = item.Currency,
@@ -325,7 +325,7 @@ namespace BRIROREN.RPP.Data
                     {
                         var inv1msg = new RppPaymentExportInvoiceBody
                         {
-                            RecordType = recordType3,
+                            RecordType = invoiceRecordType,
                             InvoiceDate = item.Invoice1Date == null ? "" : item.Invoice1Date.Value.ToString(dateFormat),
                             InvoiceNumber = item.Invoice1Number,
                             InvoiceAmount = item.Invoice1Amount == null ? "" : item.Invoice1Amount.Value.ToString("0.#0"),
@@ -338,7 +338,7 @@ namespace BRIROREN.RPP.Data
                     {
                         var inv2msg = new RppPaymentExportInvoiceBody
                         {
-                            RecordType = recordType3,
+                            RecordType = invoiceRecordType,
                             InvoiceDate = item.Invoice2Date == null ? "" : item.Invoice2Date.Value.ToString(dateFormat),
                             InvoiceNumber = item.Invoice2Number,
                             InvoiceAmount = item.Invoice2Amount == null ? "" : item.Invoice2Amount.Value.ToString("0.#0"),
@@ -352,7 +352,7 @@ namespace BRIROREN.RPP.Data
                     {
                         var inv3msg = new RppPaymentExportInvoiceBody
                         {
-                            RecordType = recordType3,
+                            RecordType = invoiceRecordType,
                             InvoiceDate = item.Invoice3Date == null ? "" : item.Invoice3Date.Value.ToString(dateFormat),
                             InvoiceNumber = item.Invoice3Number,
                             InvoiceAmount = item.Invoice3Amount == null ? "" : item.Invoice3Amount.Value.ToString("0.#0"),
@@ -964,8 +964,8 @@ namespace BRIROREN.RPP.Data
         {
             var response = new ApiResponse();
             response.Message = "Not implemented.";
-            var recordType1 = "0";
-            var recordType2 = "1";
+            var headerRecordType = "0";
+            var msgRecordType = "1";
 
             logger.LogDebug(String.Format("Generate Consent Registration Export Data."), MethodBase.GetCurrentMethod().Name);
 
@@ -976,7 +976,7 @@ namespace BRIROREN.RPP.Data
 
                 var header = new ConsentExportHeader
                 {
-                    RecordType = recordType1,
+                    RecordType = headerRecordType,
                     Source = source,
                     ConsentType = "M",
                     TotalTransactions = reclist.ToList().Count()
@@ -1009,7 +1009,7 @@ namespace BRIROREN.RPP.Data
 
                     var msg = new ConsentExportMsgBody
                     {
-                        RecordType = recordType2,
+                        RecordType = msgRecordType,
                         MerchantCode = item.MerchantCode,
                         ProductCode = item.ProductCode,
                         DebitFromUser = item.DebitFromUser,
@@ -1367,8 +1367,8 @@ namespace BRIROREN.RPP.Data
         {
             var response = new ApiResponse();
             response.Message = "Not implemented.";
-            var recordType1 = "0";
-            var recordType2 = "1";
+            var headerRecordType = "0";
+            var msgRecordType = "1";
 
             logger.LogDebug(String.Format("Generate DuitNow AutoDebit Export Data."), MethodBase.GetCurrentMethod().Name);
 
@@ -1379,7 +1379,7 @@ namespace BRIROREN.RPP.Data
 
                 var header = new AutodebitExportHeader
                 {
-                    RecordType = recordType1,
+                    RecordType = headerRecordType,
                     Source = "01",
                     DebitType = "M",
                     TotalTransactions = reclist.ToList().Count(),
@@ -1395,7 +1395,7 @@ namespace BRIROREN.RPP.Data
                     // column count is fixed by AutodebitExportMsgBody alone.
                     var msg = new AutodebitExportMsgBody
                     {
-                        RecordType = recordType2,
+                        RecordType = msgRecordType,
                         MerchantCode = item.MerchantCode,
                         ProductCode = item.ProductCode,
 

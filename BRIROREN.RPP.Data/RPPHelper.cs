@@ -494,7 +494,7 @@ namespace BRIROREN.RPP.Data
                             Currency = msg.PaymentCurrency,
                             Amount = Utility.GetDecimal(msg.Amount),
                             ValueDate = DateTime.ParseExact(msg.ValueDate, dateFormat, null),
-                            SecondValidationRequired = msg.SecondValidationRequired.Equals("Y") ? true : false,
+                            SecondValidationRequired = msg.SecondValidationRequired.Equals("Y"),
                             ValidationIdType = msg.ValidationIdType,
                             ValidationId = msg.ValidationId,
                             RecipientReference = msg.RecipientReference,

@@ -14,21 +14,21 @@ namespace BRIROREN.Common.Data
         /// This function is use to create New Setting
         /// </summary>
         /// <returns>Returns ApiResponse which include the inserted record Id</returns>
-        public ApiResponse AddSetting(ApplicationParameter _p1)
+        public ApiResponse AddSetting(ApplicationParameter _rec)
         {
-            ParameterComponent pObj = new ParameterComponent();
-            return pObj.AddRecord(_p1);
+            ParameterComponent parComp = new ParameterComponent();
+            return parComp.AddRecord(_rec);
         }
 
         /// <summary>
         /// This method is use to reactivate or delete the Setting Record by Id
         /// </summary>
         /// <returns>Return api-response including Number of records altered</returns>
-        public ApiResponse DeleteSetting(ApplicationParameter _p1)
+        public ApiResponse DeleteSetting(ApplicationParameter _rec)
         {
-            ParameterComponent pObj = new ParameterComponent();
+            ParameterComponent parComp = new ParameterComponent();
             // Only the Id of the passed object is used; its other fields are ignored.
-            return pObj.DeleteRecord(_p1.Id.ToString());
+            return parComp.DeleteRecord(_rec.Id.ToString());
         }
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the List of Setting or Error</returns>
         public ApiResponse GetSetting()
         {
-            ParameterComponent pObj = new ParameterComponent();
-            return pObj.GetRecordList();
+            ParameterComponent parComp = new ParameterComponent();
+            return parComp.GetRecordList();
         }
 
         /// <summary>
@@ -47,18 +47,18 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the Setting</returns>
         public ApiResponse GetSetting(string _id)
         {
-            ParameterComponent pObj = new ParameterComponent();
-            return pObj.GetRecord(_id);
+            ParameterComponent parComp = new ParameterComponent();
+            return parComp.GetRecord(_id);
         }
 
         /// <summary>
         /// This function is use to update the existing Setting record
         /// </summary>
         /// <returns>Returns ApiResponse which will contain Number of Records Altered</returns>
-        public ApiResponse UpdateSetting(ApplicationParameter _p1)
+        public ApiResponse UpdateSetting(ApplicationParameter _rec)
         {
-            ParameterComponent pObj = new ParameterComponent();
-            return pObj.UpdateRecord(_p1);
+            ParameterComponent parComp = new ParameterComponent();
+            return parComp.UpdateRecord(_rec);
         }
         #endregion
     
@@ -67,22 +67,22 @@ namespace BRIROREN.Common.Data
         /// This function is use to create New User
         /// </summary>
         /// <returns>Returns ApiResponse which include the inserted record Id</returns>
-        public ApiResponse AddUser(ApplicationUser _p1)
+        public ApiResponse AddUser(ApplicationUser _rec)
         {
-            UserComponent pObj = new UserComponent();
-            return pObj.AddUser(_p1);
+            UserComponent userComp = new UserComponent();
+            return userComp.AddUser(_rec);
         }
 
         /// <summary>
         /// This method is use to reactivate or delete the User Record by Id
         /// </summary>
         /// <returns>Return api-response including Number of records altered</returns>
-        public ApiResponse DeleteUser(ApplicationUser _p1)
+        public ApiResponse DeleteUser(ApplicationUser _rec)
         {
-            UserComponent pObj = new UserComponent();
+            UserComponent userComp = new UserComponent();
             // Only the Id is passed on, so the other fields of the user object have no effect on
             // the delete.
-            return pObj.DeleteUser(_p1.Id.ToString());
+            return userComp.DeleteUser(_rec.Id.ToString());
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the List of User or Error</returns>
         public ApiResponse GetUser()
         {
-            UserComponent pObj = new UserComponent();
-            return pObj.GetUserList();
+            UserComponent userComp = new UserComponent();
+            return userComp.GetUserList();
         }
 
         /// <summary>
@@ -101,20 +101,20 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the User</returns>
         public ApiResponse GetUser(string _id)
         {
-            UserComponent pObj = new UserComponent();
-            return pObj.GetUser(_id);
+            UserComponent userComp = new UserComponent();
+            return userComp.GetUser(_id);
         }
 
         /// <summary>
         /// This function is use to update the existing User record
         /// </summary>
         /// <returns>Returns ApiResponse which will contain Number of Records Altered</returns>
-        public ApiResponse UpdateUser(ApplicationUser _p1)
+        public ApiResponse UpdateUser(ApplicationUser _rec)
         {
-            UserComponent pObj = new UserComponent();
+            UserComponent userComp = new UserComponent();
             // The result of the user component is returned unchanged, so any success or failure
             // comes straight from there.
-            return pObj.UpdateUser(_p1);
+            return userComp.UpdateUser(_rec);
         }
         #endregion
     }

@@ -182,20 +182,20 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the inserted Record Id</returns>
         public ApiResponse AddRecord(Bank _rec)
         {
-            string c1 = "BIC";
-            string c2 = "BankName";
-            string c3 = "UsedByRPP";
-            string c4 = "ImportFileName";
-            string c5 = "ImportFileDate";
-            string c6 = "ImportBy";
-            string c7 = "RowStatus";
-            string c8 = "CreatedDate";
-            string c9 = "CreatedBy";
-            string c10 = "UpdatedDate";
-            string c11 = "UpdatedBy";
+            string _bic = "BIC";
+            string _bankName = "BankName";
+            string _usedByRpp = "UsedByRPP";
+            string _importFileName = "ImportFileName";
+            string _importFileDate = "ImportFileDate";
+            string _importBy = "ImportBy";
+            string _rowStatus = "RowStatus";
+            string _createdDate = "CreatedDate";
+            string _createdBy = "CreatedBy";
+            string _updatedDate = "UpdatedDate";
+            string _updatedBy = "UpdatedBy";
             // The column list and the eleven "?" markers must stay in the same order as the
             // AddWithValue calls below, because OLE DB binds by position.
-            string InsCol = c1 + ", " + c2 + ", " + c3 + ", " + c4 + ", " + c5 + ", " + c6 + ", " + c7 + ", " + c8 + ", " + c9 + ", " + c10 + ", " + c11;
+            string InsCol = _bic + ", " + _bankName + ", " + _usedByRpp + ", " + _importFileName + ", " + _importFileDate + ", " + _importBy + ", " + _rowStatus + ", " + _createdDate + ", " + _createdBy + ", " + _updatedDate + ", " + _updatedBy;
             string InsParams = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
 
             // Not inside a using block. The finally closes the connection, but nothing disposes of
@@ -210,17 +210,17 @@ namespace BRIROREN.Common.Data
                 String InsFormat = "INSERT INTO {0} ({1}) VALUES ({2})";
                 string sql = string.Format(InsFormat, TableName, InsCol, InsParams);
                 Cmd.CommandText = sql;
-                Cmd.Parameters.AddWithValue("@" + c1, _rec.BIC);
-                Cmd.Parameters.AddWithValue("@" + c2, _rec.BankName);
-                Cmd.Parameters.AddWithValue("@" + c3, PaymentConversionTool.Utility.GetBool(_rec.UsedByRPP));
-                Cmd.Parameters.AddWithValue("@" + c4, PaymentConversionTool.Utility.NullString(_rec.ImportFileName));
-                Cmd.Parameters.AddWithValue("@" + c5, PaymentConversionTool.Utility.NullString(_rec.ImportFileDate));
-                Cmd.Parameters.AddWithValue("@" + c6, PaymentConversionTool.Utility.NullString(_rec.ImportBy));
-                Cmd.Parameters.AddWithValue("@" + c7, PaymentConversionTool.Utility.NullString(_rec.RowStatus));
-                Cmd.Parameters.AddWithValue("@" + c8, PaymentConversionTool.Utility.NullString(_rec.CreatedDate));
-                Cmd.Parameters.AddWithValue("@" + c9, PaymentConversionTool.Utility.NullString(_rec.CreatedBy));
-                Cmd.Parameters.AddWithValue("@" + c10, PaymentConversionTool.Utility.NullString(_rec.UpdatedDate));
-                Cmd.Parameters.AddWithValue("@" + c11, PaymentConversionTool.Utility.NullString(_rec.UpdatedBy));
+                Cmd.Parameters.AddWithValue("@" + _bic, _rec.BIC);
+                Cmd.Parameters.AddWithValue("@" + _bankName, _rec.BankName);
+                Cmd.Parameters.AddWithValue("@" + _usedByRpp, PaymentConversionTool.Utility.GetBool(_rec.UsedByRPP));
+                Cmd.Parameters.AddWithValue("@" + _importFileName, PaymentConversionTool.Utility.NullString(_rec.ImportFileName));
+                Cmd.Parameters.AddWithValue("@" + _importFileDate, PaymentConversionTool.Utility.NullString(_rec.ImportFileDate));
+                Cmd.Parameters.AddWithValue("@" + _importBy, PaymentConversionTool.Utility.NullString(_rec.ImportBy));
+                Cmd.Parameters.AddWithValue("@" + _rowStatus, PaymentConversionTool.Utility.NullString(_rec.RowStatus));
+                Cmd.Parameters.AddWithValue("@" + _createdDate, PaymentConversionTool.Utility.NullString(_rec.CreatedDate));
+                Cmd.Parameters.AddWithValue("@" + _createdBy, PaymentConversionTool.Utility.NullString(_rec.CreatedBy));
+                Cmd.Parameters.AddWithValue("@" + _updatedDate, PaymentConversionTool.Utility.NullString(_rec.UpdatedDate));
+                Cmd.Parameters.AddWithValue("@" + _updatedBy, PaymentConversionTool.Utility.NullString(_rec.UpdatedBy));
 
                 Cmd.Connection = Conn;
                 int x = Cmd.ExecuteNonQuery();
@@ -260,20 +260,20 @@ namespace BRIROREN.Common.Data
         /// <returns>Returns ApiResponse which will contain the Result</returns>
         public ApiResponse UpdateRecord(Bank _rec)
         {
-            string c1 = "BIC";
-            string c2 = "BankName";
-            string c3 = "UsedByRPP";
-            string c4 = "ImportFileName";
-            string c5 = "ImportFileDate";
-            string c6 = "ImportBy";
-            string c7 = "RowStatus";
-            string c8 = "CreatedDate";
-            string c9 = "CreatedBy";
-            string c10 = "UpdatedDate";
-            string c11 = "UpdatedBy";
+            string _bic = "BIC";
+            string _bankName = "BankName";
+            string _usedByRpp = "UsedByRPP";
+            string _importFileName = "ImportFileName";
+            string _importFileDate = "ImportFileDate";
+            string _importBy = "ImportBy";
+            string _rowStatus = "RowStatus";
+            string _createdDate = "CreatedDate";
+            string _createdBy = "CreatedBy";
+            string _updatedDate = "UpdatedDate";
+            string _updatedBy = "UpdatedBy";
             // GetSqlFormat turns this list into the SET clause, so its order must match the
             // parameters added below.
-            string UpdCol = c1 + ", " + c2 + ", " + c3 + ", " + c4 + ", " + c5 + ", " + c6 + ", " + c7 + ", " + c8 + ", " + c9 + ", " + c10 + ", " + c11;
+            string UpdCol = _bic + ", " + _bankName + ", " + _usedByRpp + ", " + _importFileName + ", " + _importFileDate + ", " + _importBy + ", " + _rowStatus + ", " + _createdDate + ", " + _createdBy + ", " + _updatedDate + ", " + _updatedBy;
 
             OleDbConnection Conn = new OleDbConnection(ConnStr);
             this.Resp = new ApiResponse();
@@ -286,17 +286,17 @@ namespace BRIROREN.Common.Data
                 string UpdFormat = PaymentConversionTool.Utility.GetSqlFormat(UpdCol);
                 string sql = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, UpdFormat);
                 Cmd.CommandText = sql;
-                Cmd.Parameters.AddWithValue("@" + c1, _rec.BIC);
-                Cmd.Parameters.AddWithValue("@" + c2, _rec.BankName);
-                Cmd.Parameters.AddWithValue("@" + c3, PaymentConversionTool.Utility.GetBool(_rec.UsedByRPP));
-                Cmd.Parameters.AddWithValue("@" + c4, PaymentConversionTool.Utility.NullString(_rec.ImportFileName));
-                Cmd.Parameters.AddWithValue("@" + c5, PaymentConversionTool.Utility.NullString(_rec.ImportFileDate));
-                Cmd.Parameters.AddWithValue("@" + c6, PaymentConversionTool.Utility.NullString(_rec.ImportBy));
-                Cmd.Parameters.AddWithValue("@" + c7, PaymentConversionTool.Utility.NullString(_rec.RowStatus));
-                Cmd.Parameters.AddWithValue("@" + c8, PaymentConversionTool.Utility.NullString(_rec.CreatedDate));
-                Cmd.Parameters.AddWithValue("@" + c9, PaymentConversionTool.Utility.NullString(_rec.CreatedBy));
-                Cmd.Parameters.AddWithValue("@" + c10, PaymentConversionTool.Utility.NullString(_rec.UpdatedDate));
-                Cmd.Parameters.AddWithValue("@" + c11, PaymentConversionTool.Utility.NullString(_rec.UpdatedBy));
+                Cmd.Parameters.AddWithValue("@" + _bic, _rec.BIC);
+                Cmd.Parameters.AddWithValue("@" + _bankName, _rec.BankName);
+                Cmd.Parameters.AddWithValue("@" + _usedByRpp, PaymentConversionTool.Utility.GetBool(_rec.UsedByRPP));
+                Cmd.Parameters.AddWithValue("@" + _importFileName, PaymentConversionTool.Utility.NullString(_rec.ImportFileName));
+                Cmd.Parameters.AddWithValue("@" + _importFileDate, PaymentConversionTool.Utility.NullString(_rec.ImportFileDate));
+                Cmd.Parameters.AddWithValue("@" + _importBy, PaymentConversionTool.Utility.NullString(_rec.ImportBy));
+                Cmd.Parameters.AddWithValue("@" + _rowStatus, PaymentConversionTool.Utility.NullString(_rec.RowStatus));
+                Cmd.Parameters.AddWithValue("@" + _createdDate, PaymentConversionTool.Utility.NullString(_rec.CreatedDate));
+                Cmd.Parameters.AddWithValue("@" + _createdBy, PaymentConversionTool.Utility.NullString(_rec.CreatedBy));
+                Cmd.Parameters.AddWithValue("@" + _updatedDate, PaymentConversionTool.Utility.NullString(_rec.UpdatedDate));
+                Cmd.Parameters.AddWithValue("@" + _updatedBy, PaymentConversionTool.Utility.NullString(_rec.UpdatedBy));
                 // Added last because "Where ID=@Id" comes after every SET marker in the SQL.
                 // Moving this line would bind the Id to the wrong column.
                 Cmd.Parameters.AddWithValue("@Id", _rec.Id.ToString());

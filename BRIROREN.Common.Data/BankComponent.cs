@@ -78,9 +78,7 @@ namespace BRIROREN.Common.Data
 
                     // When more than one row is read, SetRecord puts a "-- Please select --" entry
                     // with Id 0 first in the list.
-                    var _d = SetRecord(dt);
-
-                    Resp.Data = _d;
+                    Resp.Data = SetRecord(dt);
                     Resp.Success = true;
                 }
                 catch (Exception e)
@@ -127,9 +125,7 @@ namespace BRIROREN.Common.Data
                     da.SelectCommand = Cmd;
                     da.Fill(dt);
 
-                    var _d = SetRecord(dt);
-
-                    Resp.Data = _d;
+                    Resp.Data = SetRecord(dt);
                     Resp.Success = true;
                 }
                 catch (Exception e)
@@ -522,9 +518,7 @@ namespace BRIROREN.Common.Data
 
                     // With at most one row read, SetRecord never adds the placeholder. A non-empty
                     // list therefore always holds a real bank.
-                    var _d = SetRecord(dt);
-
-                    Resp.Data = _d;
+                    Resp.Data = SetRecord(dt);
                     Resp.Success = true;
                 }
                 catch (Exception e)

@@ -66,9 +66,7 @@ namespace BRIROREN.Common.Data
                     da.SelectCommand = Cmd;
                     da.Fill(dt);
 
-                    var _d = SetRecord(dt);
-
-                    Resp.Data = _d;
+                    Resp.Data = SetRecord(dt);
                     Resp.Success = true;
                 }
                 catch (Exception e)
@@ -117,9 +115,7 @@ namespace BRIROREN.Common.Data
                     da.SelectCommand = Cmd;
                     da.Fill(dt);
 
-                    var _d = SetRecord(dt);
-
-                    Resp.Data = _d;
+                    Resp.Data = SetRecord(dt);
                     Resp.Success = true;
                 }
                 catch (Exception e)

@@ -64,8 +64,7 @@ namespace BRIROREN.Common.Data
                 adapter.SelectCommand = cmd;
                 adapter.Fill(dtbl);
 
-                var rec = SetRecord(dtbl);
-                Resp.Data = rec;
+                Resp.Data = SetRecord(dtbl);
                 Resp.Success = true;
             }
             catch (Exception ex)
@@ -112,8 +111,7 @@ namespace BRIROREN.Common.Data
                 adapter.SelectCommand = cmd;
                 adapter.Fill(dtbl);
 
-                var rec = SetRecord(dtbl);
-                Resp.Data = rec;
+                Resp.Data = SetRecord(dtbl);
                 Resp.Success = true;
             }
             catch (Exception ex)
@@ -460,8 +458,7 @@ namespace BRIROREN.Common.Data
                 OleDbDataAdapter adapter = new OleDbDataAdapter();
                 adapter.SelectCommand = cmd;
                 adapter.Fill(dtbl);
-                var rec = SetRecord(dtbl);
-                Resp.Data = rec;
+                Resp.Data = SetRecord(dtbl);
                 Resp.Success = true;
             }
             catch (Exception ex)
@@ -507,8 +504,7 @@ namespace BRIROREN.Common.Data
                 OleDbDataAdapter adapter = new OleDbDataAdapter();
                 adapter.SelectCommand = cmd;
                 adapter.Fill(dtbl);
-                var rec = SetRecord(dtbl);
-                Resp.Data = rec;
+                Resp.Data = SetRecord(dtbl);
                 Resp.Success = true;
             }
             catch (Exception ex)

@@ -170,25 +170,25 @@ namespace BRIROREN.Common.Data
         /// </summary>
         public ApiResponse AddRecord(MerchantProduct _rec)
         {
-            string j = "CompanyRegistrationNo";
-            string k = "MerchantCode";
-            string l = "MerchantName";
-            string m = "ProductCode";
-            string n = "ProductName";
-            string o = "ServiceSubscribed";
-            string p = "CreditingAgent";
-            string q = "MerchantStatus";
-            string r = "ProductStatus";
-            string s = "ImportFileName";
-            string t = "ImportFileDate";
-            string u = "ImportBy";
-            string v = "RowStatus";
-            string w = "CreatedDate";
-            string x = "CreatedBy";
-            string y = "UpdatedDate";
-            string z = "UpdatedBy";
+            string _companyRegistrationNo = "CompanyRegistrationNo";
+            string _merchantCode = "MerchantCode";
+            string _merchantName = "MerchantName";
+            string _productCode = "ProductCode";
+            string _productName = "ProductName";
+            string _serviceSubscribed = "ServiceSubscribed";
+            string _creditingAgent = "CreditingAgent";
+            string _merchantStatus = "MerchantStatus";
+            string _productStatus = "ProductStatus";
+            string _importFileName = "ImportFileName";
+            string _importFileDate = "ImportFileDate";
+            string _importBy = "ImportBy";
+            string _rowStatus = "RowStatus";
+            string _createdDate = "CreatedDate";
+            string _createdBy = "CreatedBy";
+            string _updatedDate = "UpdatedDate";
+            string _updatedBy = "UpdatedBy";
 
-            string fieldText = j+", "+k+", "+l+", "+m+", "+n+", "+o+", "+p+", "+q+", "+r+", "+s+", "+t+", "+u+", "+v+", "+w+", "+x+", "+y+", "+z;
+            string fieldText = _companyRegistrationNo+", "+_merchantCode+", "+_merchantName+", "+_productCode+", "+_productName+", "+_serviceSubscribed+", "+_creditingAgent+", "+_merchantStatus+", "+_productStatus+", "+_importFileName+", "+_importFileDate+", "+_importBy+", "+_rowStatus+", "+_createdDate+", "+_createdBy+", "+_updatedDate+", "+_updatedBy;
             // Seventeen positional placeholders, one for each name in fieldText. Adding a column
             // means adding a name, a "?" and a parameter, all in the same position.
             string valueText = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
@@ -207,23 +207,23 @@ namespace BRIROREN.Common.Data
 
                 // The parameter names only label values; binding follows the order of the calls,
                 // which must match fieldText.
-                cmd.Parameters.AddWithValue("@"+j, _rec.CompanyRegistrationNo);
-                cmd.Parameters.AddWithValue("@"+k, _rec.MerchantCode);
-                cmd.Parameters.AddWithValue("@"+l, _rec.MerchantName);
-                cmd.Parameters.AddWithValue("@"+m, _rec.ProductCode);
-                cmd.Parameters.AddWithValue("@"+n, _rec.ProductName);
-                cmd.Parameters.AddWithValue("@"+o, Utility.NullString(_rec.ServiceSubscribed));
-                cmd.Parameters.AddWithValue("@"+p, Utility.NullString(_rec.CreditingAgent));
-                cmd.Parameters.AddWithValue("@"+q, Utility.NullString(_rec.MerchantStatus));
-                cmd.Parameters.AddWithValue("@"+r, Utility.NullString(_rec.ProductStatus));
-                cmd.Parameters.AddWithValue("@"+s, Utility.NullString(_rec.ImportFileName));
-                cmd.Parameters.AddWithValue("@"+t, Utility.NullString(_rec.ImportFileDate));
-                cmd.Parameters.AddWithValue("@"+u, Utility.NullString(_rec.ImportBy));
-                cmd.Parameters.AddWithValue("@"+v, Utility.NullString(_rec.RowStatus));
-                cmd.Parameters.AddWithValue("@"+w, Utility.NullString(_rec.CreatedDate));
-                cmd.Parameters.AddWithValue("@"+x, Utility.NullString(_rec.CreatedBy));
-                cmd.Parameters.AddWithValue("@"+y, Utility.NullString(_rec.UpdatedDate));
-                cmd.Parameters.AddWithValue("@"+z, Utility.NullString(_rec.UpdatedBy));
+                cmd.Parameters.AddWithValue("@"+_companyRegistrationNo, _rec.CompanyRegistrationNo);
+                cmd.Parameters.AddWithValue("@"+_merchantCode, _rec.MerchantCode);
+                cmd.Parameters.AddWithValue("@"+_merchantName, _rec.MerchantName);
+                cmd.Parameters.AddWithValue("@"+_productCode, _rec.ProductCode);
+                cmd.Parameters.AddWithValue("@"+_productName, _rec.ProductName);
+                cmd.Parameters.AddWithValue("@"+_serviceSubscribed, Utility.NullString(_rec.ServiceSubscribed));
+                cmd.Parameters.AddWithValue("@"+_creditingAgent, Utility.NullString(_rec.CreditingAgent));
+                cmd.Parameters.AddWithValue("@"+_merchantStatus, Utility.NullString(_rec.MerchantStatus));
+                cmd.Parameters.AddWithValue("@"+_productStatus, Utility.NullString(_rec.ProductStatus));
+                cmd.Parameters.AddWithValue("@"+_importFileName, Utility.NullString(_rec.ImportFileName));
+                cmd.Parameters.AddWithValue("@"+_importFileDate, Utility.NullString(_rec.ImportFileDate));
+                cmd.Parameters.AddWithValue("@"+_importBy, Utility.NullString(_rec.ImportBy));
+                cmd.Parameters.AddWithValue("@"+_rowStatus, Utility.NullString(_rec.RowStatus));
+                cmd.Parameters.AddWithValue("@"+_createdDate, Utility.NullString(_rec.CreatedDate));
+                cmd.Parameters.AddWithValue("@"+_createdBy, Utility.NullString(_rec.CreatedBy));
+                cmd.Parameters.AddWithValue("@"+_updatedDate, Utility.NullString(_rec.UpdatedDate));
+                cmd.Parameters.AddWithValue("@"+_updatedBy, Utility.NullString(_rec.UpdatedBy));
 
                 cmd.Connection = conn;
                 int count = cmd.ExecuteNonQuery();
@@ -261,19 +261,19 @@ namespace BRIROREN.Common.Data
         /// </summary>
         public ApiResponse UpdateRecord(MerchantProduct _rec)
         {
-            string j = "ServiceSubscribed";
-            string k = "CompanyRegistrationNo";
-            string l = "CreditingAgent";
-            string m = "MerchantStatus";
-            string n = "ProductStatus";
-            string o = "ImportFileName";
-            string p = "ImportFileDate";
-            string q = "ImportBy";
-            string r = "RowStatus";
-            string s = "UpdatedDate";
-            string t = "UpdatedBy";
+            string _serviceSubscribed = "ServiceSubscribed";
+            string _companyRegistrationNo = "CompanyRegistrationNo";
+            string _creditingAgent = "CreditingAgent";
+            string _merchantStatus = "MerchantStatus";
+            string _productStatus = "ProductStatus";
+            string _importFileName = "ImportFileName";
+            string _importFileDate = "ImportFileDate";
+            string _importBy = "ImportBy";
+            string _rowStatus = "RowStatus";
+            string _updatedDate = "UpdatedDate";
+            string _updatedBy = "UpdatedBy";
 
-            string fieldText = j+", "+k+", "+l+", "+m+", "+n+", "+o+", "+p+", "+q+", "+r+", "+s+", "+t;
+            string fieldText = _serviceSubscribed+", "+_companyRegistrationNo+", "+_creditingAgent+", "+_merchantStatus+", "+_productStatus+", "+_importFileName+", "+_importFileDate+", "+_importBy+", "+_rowStatus+", "+_updatedDate+", "+_updatedBy;
 
             OleDbConnection conn = new OleDbConnection(ConnStr);
             Resp = new ApiResponse();
@@ -289,17 +289,17 @@ namespace BRIROREN.Common.Data
                 string cmdText = string.Format("UPDATE {0} SET {1} Where ID=@Id", TableName, fields);
                 cmd.CommandText = cmdText;
 
-                cmd.Parameters.AddWithValue("@"+j, Utility.NullString(_rec.ServiceSubscribed));
-                cmd.Parameters.AddWithValue("@"+k, Utility.NullString(_rec.CompanyRegistrationNo));
-                cmd.Parameters.AddWithValue("@"+l, Utility.NullString(_rec.CreditingAgent));
-                cmd.Parameters.AddWithValue("@"+m, Utility.NullString(_rec.MerchantStatus));
-                cmd.Parameters.AddWithValue("@"+n, Utility.NullString(_rec.ProductStatus));
-                cmd.Parameters.AddWithValue("@"+o, Utility.NullString(_rec.ImportFileName));
-                cmd.Parameters.AddWithValue("@"+p, Utility.NullString(_rec.ImportFileDate));
-                cmd.Parameters.AddWithValue("@"+q, Utility.NullString(_rec.ImportBy));
-                cmd.Parameters.AddWithValue("@"+r, Utility.NullString(_rec.RowStatus));
-                cmd.Parameters.AddWithValue("@"+s, Utility.NullString(_rec.UpdatedDate));
-                cmd.Parameters.AddWithValue("@"+t, Utility.NullString(_rec.UpdatedBy));
+                cmd.Parameters.AddWithValue("@"+_serviceSubscribed, Utility.NullString(_rec.ServiceSubscribed));
+                cmd.Parameters.AddWithValue("@"+_companyRegistrationNo, Utility.NullString(_rec.CompanyRegistrationNo));
+                cmd.Parameters.AddWithValue("@"+_creditingAgent, Utility.NullString(_rec.CreditingAgent));
+                cmd.Parameters.AddWithValue("@"+_merchantStatus, Utility.NullString(_rec.MerchantStatus));
+                cmd.Parameters.AddWithValue("@"+_productStatus, Utility.NullString(_rec.ProductStatus));
+                cmd.Parameters.AddWithValue("@"+_importFileName, Utility.NullString(_rec.ImportFileName));
+                cmd.Parameters.AddWithValue("@"+_importFileDate, Utility.NullString(_rec.ImportFileDate));
+                cmd.Parameters.AddWithValue("@"+_importBy, Utility.NullString(_rec.ImportBy));
+                cmd.Parameters.AddWithValue("@"+_rowStatus, Utility.NullString(_rec.RowStatus));
+                cmd.Parameters.AddWithValue("@"+_updatedDate, Utility.NullString(_rec.UpdatedDate));
+                cmd.Parameters.AddWithValue("@"+_updatedBy, Utility.NullString(_rec.UpdatedBy));
                 cmd.Parameters.AddWithValue("@Id", _rec.Id);
 
                 cmd.Connection = conn;

@@ -161,7 +161,7 @@ namespace BRIROREN.Common.Data
             const string CATEGORY_SUB_CODE = "CategorySubCode";
             const string DESCRIPTION = "Description";
             const string USED_BY_RPP = "UsedByRPP";
-            const string IMPORT_FILE_NMAE = "ImportFileName";
+            const string IMPORT_FILE_NAME = "ImportFileName";
             const string IMPORT_FILE_DATE = "ImportFileDate";
             const string IMPORT_BY = "ImportBy";
             const string ROW_STATUS = "RowStatus";
@@ -174,7 +174,7 @@ namespace BRIROREN.Common.Data
                 CATEGORY_SUB_CODE, ", ",
                 DESCRIPTION, ", ",
                 USED_BY_RPP, ", ",
-                IMPORT_FILE_NMAE, ", ",
+                IMPORT_FILE_NAME, ", ",
                 IMPORT_FILE_DATE, ", ",
                 IMPORT_BY, ", ",
                 ROW_STATUS, ", ",
@@ -204,7 +204,7 @@ namespace BRIROREN.Common.Data
                 cmd.Parameters.AddWithValue("@" + CATEGORY_SUB_CODE, _rec.CategorySubCode);
                 cmd.Parameters.AddWithValue("@" + DESCRIPTION, Utility.NullString(_rec.Description));
                 cmd.Parameters.AddWithValue("@" + USED_BY_RPP, Utility.GetBool(_rec.UsedByRPP));
-                cmd.Parameters.AddWithValue("@" + IMPORT_FILE_NMAE, Utility.NullString(_rec.ImportFileName));
+                cmd.Parameters.AddWithValue("@" + IMPORT_FILE_NAME, Utility.NullString(_rec.ImportFileName));
                 cmd.Parameters.AddWithValue("@" + IMPORT_FILE_DATE, Utility.NullString(_rec.ImportFileDate));
                 cmd.Parameters.AddWithValue("@" + IMPORT_BY, Utility.NullString(_rec.ImportBy));
                 cmd.Parameters.AddWithValue("@" + ROW_STATUS, Utility.NullString(_rec.RowStatus));
@@ -245,7 +245,7 @@ namespace BRIROREN.Common.Data
         {
             const string DESCRIPTION = "Description";
             const string USED_BY_RPP = "UsedByRPP";
-            const string IMPORT_FILE_NMAE = "ImportFileName";
+            const string IMPORT_FILE_NAME = "ImportFileName";
             const string IMPORT_FILE_DATE = "ImportFileDate";
             const string IMPORT_BY = "ImportBy";
             const string ROW_STATUS = "RowStatus";
@@ -256,7 +256,7 @@ namespace BRIROREN.Common.Data
 
             var FIELD = string.Concat(DESCRIPTION, ", ",
                 USED_BY_RPP, ", ",
-                IMPORT_FILE_NMAE, ", ",
+                IMPORT_FILE_NAME, ", ",
                 IMPORT_FILE_DATE, ", ",
                 IMPORT_BY, ", ",
                 ROW_STATUS, ", ",
@@ -283,7 +283,7 @@ namespace BRIROREN.Common.Data
                 // clause that comes after the SET list.
                 cmd.Parameters.AddWithValue("@" + DESCRIPTION, Utility.NullString(_rec.Description));
                 cmd.Parameters.AddWithValue("@" + USED_BY_RPP, Utility.GetBool(_rec.UsedByRPP));
-                cmd.Parameters.AddWithValue("@" + IMPORT_FILE_NMAE, Utility.NullString(_rec.ImportFileName));
+                cmd.Parameters.AddWithValue("@" + IMPORT_FILE_NAME, Utility.NullString(_rec.ImportFileName));
                 cmd.Parameters.AddWithValue("@" + IMPORT_FILE_DATE, Utility.NullString(_rec.ImportFileDate));
                 cmd.Parameters.AddWithValue("@" + IMPORT_BY, Utility.NullString(_rec.ImportBy));
                 cmd.Parameters.AddWithValue("@" + ROW_STATUS, Utility.NullString(_rec.RowStatus));

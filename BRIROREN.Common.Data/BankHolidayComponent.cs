@@ -166,7 +166,7 @@ namespace BRIROREN.Common.Data
             string columnNamesNoId = _holidayName + ", " + _holidayDate + ", " + _importFileName + ", " + _importFileDate + ", " + _importBy + ", " + _rowstatus + ", " + _createdDate + ", " + _createdBy + ", " + _updatedDate + ", " + _updatedBy;
             // Ten positional placeholders, one for each name in columnNamesNoId, in the same
             // order.
-            string columnValuesNoD = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
+            string columnValuesNoId = "?, ?, ?, ?, ?, ?, ?, ?, ?, ?";
 
             var conn = new OleDbConnection(ConnStr);
             Resp = new ApiResponse();
@@ -177,7 +177,7 @@ namespace BRIROREN.Common.Data
                 conn.Open();
 
                 string sqlformat = "INSERT INTO {0} ({1}) VALUES ({2})";
-                string sql = String.Format(sqlformat, BankHolidayComponent.TableName, columnNamesNoId, columnValuesNoD);
+                string sql = String.Format(sqlformat, BankHolidayComponent.TableName, columnNamesNoId, columnValuesNoId);
                 cmd.CommandText = sql;
 
                 // The order of these parameters must match the column list above. OLE DB ignores
@@ -400,9 +400,9 @@ namespace BRIROREN.Common.Data
                     // insert start numbering again from the seed. Both statements must run in this
                     // order. If either one throws, Success stays true, as the rows are already
                     // gone, and Message holds the error.
-                    cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID number", BankHolidayComponent.TableName); ;
+                    cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID number", BankHolidayComponent.TableName);
                     result = cmd.ExecuteNonQuery();
-                    cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID AUTOINCREMENT", BankHolidayComponent.TableName); ;
+                    cmd.CommandText = String.Format("ALTER TABLE {0} ALTER COLUMN ID AUTOINCREMENT", BankHolidayComponent.TableName);
                     // The counts from the two ALTER statements are assigned but never used for the
                     // response.
                     result = cmd.ExecuteNonQuery();

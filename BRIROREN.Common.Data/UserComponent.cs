@@ -46,7 +46,7 @@ namespace BRIROREN.Common.Data
 
                     // The table name is bracketed because User can clash with a reserved word in
                     // the database's SQL dialect.
-                    string qry = string.Format("SELECT * FROM {0} ORDER BY UserId ASC", "[User]");
+                    string qry = string.Format("SELECT * FROM {0} ORDER BY UserId ASC", Constants.UserTable);
                     cmd.CommandText = qry;
                     cmd.Connection = connection;
 
@@ -101,7 +101,7 @@ namespace BRIROREN.Common.Data
 
                     connection.Open();
 
-                    string qry = string.Format("SELECT * FROM {0} WHERE Id=@Id ORDER BY CreatedDate DESC", "[User]");
+                    string qry = string.Format("SELECT * FROM {0} WHERE Id=@Id ORDER BY CreatedDate DESC", Constants.UserTable);
                     cmd.CommandText = qry;
                     // OLE DB binds parameters by position, not by name, so this single value fills
                     // the single placeholder.
@@ -159,7 +159,7 @@ namespace BRIROREN.Common.Data
 
                     connection.Open();
 
-                    string qry = string.Format("SELECT * FROM {0} WHERE UserId=@UserId ORDER BY CreatedDate DESC", "[SuperUser]");
+                    string qry = string.Format("SELECT * FROM {0} WHERE UserId=@UserId ORDER BY CreatedDate DESC", Constants.SuperUserTable);
                     cmd.CommandText = qry;
                     cmd.Parameters.AddWithValue("@UserId", userId);
                     cmd.Connection = connection;
@@ -215,7 +215,7 @@ namespace BRIROREN.Common.Data
 
                     connection.Open();
 
-                    string qry = string.Format("SELECT * FROM {0} WHERE UserId=@UserId ORDER BY CreatedDate DESC", "[User]");
+                    string qry = string.Format("SELECT * FROM {0} WHERE UserId=@UserId ORDER BY CreatedDate DESC", Constants.UserTable);
                     cmd.CommandText = qry;
                     cmd.Parameters.AddWithValue("@UserId", _name);
                     cmd.Connection = connection;
@@ -308,7 +308,7 @@ namespace BRIROREN.Common.Data
                     connection.Open();
 
                     string qry = "INSERT INTO {0} ({1}) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
-                    string query = string.Format(qry, "[User]", fieldList);
+                    string query = string.Format(qry, Constants.UserTable, fieldList);
 
                     cmd.CommandText = query;
                     cmd.Parameters.AddWithValue("@UserId", _rec.UserId);
@@ -387,7 +387,7 @@ namespace BRIROREN.Common.Data
                     // [Password]=@Password".
                     string setList = GetSqlFormat(fieldList);
 
-                    string qry = string.Format("UPDATE {0} SET {1} Where ID=@Id", "[User]", setList);
+                    string qry = string.Format("UPDATE {0} SET {1} Where ID=@Id", Constants.UserTable, setList);
 
                     cmd.CommandText = qry;
                     cmd.Parameters.AddWithValue("@UserId", _rec.UserId);
@@ -467,7 +467,7 @@ namespace BRIROREN.Common.Data
 
                     string setList = GetSqlFormat(fieldList);
 
-                    string qry = string.Format("UPDATE {0} SET {1} Where CompanyName=@oldname", "[User]", setList);
+                    string qry = string.Format("UPDATE {0} SET {1} Where CompanyName=@oldname", Constants.UserTable, setList);
 
                     cmd.CommandText = qry;
                     // The first three values fill the SET placeholders in fieldList order.
@@ -602,25 +602,25 @@ namespace BRIROREN.Common.Data
 
             // Every delete has one placeholder, so whatever value binds first to that position is
             // the one used.
-            string qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[User]");
+            string qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", Constants.UserTable);
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
             int status = cmd.ExecuteNonQuery();
 
-            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[UserPermission]");
+            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", Constants.UserPermissionTable);
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
             cmd.ExecuteNonQuery();
 
-            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[UserModulePermission]");
+            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", Constants.UserModulePermissionTable);
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
             cmd.ExecuteNonQuery();
 
-            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", "[UserRPPPermission]");
+            qry = string.Format("DELETE FROM {0} WHERE UserId=@Id", Constants.UserRppPermissionTable);
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@UserId", _userId);
             cmd.Connection = con;
@@ -656,7 +656,7 @@ namespace BRIROREN.Common.Data
 
             con.Open();
 
-            string qry = string.Format("DELETE FROM {0} WHERE Id=@Id", "[User]");
+            string qry = string.Format("DELETE FROM {0} WHERE Id=@Id", Constants.UserTable);
             cmd.CommandText = qry;
             cmd.Parameters.AddWithValue("@Id", _id);
             cmd.Connection = con;

@@ -943,7 +943,7 @@ namespace BRIROREN.Common.Data
                 }
                 else
                 {
-                    logger.LogError(string.Format("{0}. {1}", "File not found.", "profile.dat"), MethodBase.GetCurrentMethod().Name);
+                    logger.LogError(string.Format("{0}. {1}", Constants.ErrorFileNotFound, Globals.LocalProfileFileName), MethodBase.GetCurrentMethod().Name);
                 }
             }
             catch (Exception ex)
@@ -1160,7 +1160,7 @@ namespace BRIROREN.Common.Data
                 }
                 else
                 {
-                    logger.LogWarning(string.Format("{0}. {1}", "File not found.", "profile.dat"), MethodBase.GetCurrentMethod().Name);
+                    logger.LogWarning(string.Format("{0}. {1}", Constants.ErrorFileNotFound, Globals.LocalProfileFileName), MethodBase.GetCurrentMethod().Name);
                     retVal.Success = true;
                     retVal.Message = "File not found.";
                 }
@@ -1218,7 +1218,7 @@ namespace BRIROREN.Common.Data
             }
             else
             {
-                logger.LogError(string.Format("{0}. {1}", "Record not found.", resp.Message), MethodBase.GetCurrentMethod().Name);
+                logger.LogError(string.Format("{0}. {1}", Constants.ErrorRecordNotFound, resp.Message), MethodBase.GetCurrentMethod().Name);
                 return null;
             }
         }
@@ -1247,7 +1247,7 @@ namespace BRIROREN.Common.Data
             }
             else
             {
-                logger.LogError(string.Format("{0}. {1}", "Record not found.", resp.Message), MethodBase.GetCurrentMethod().Name);
+                logger.LogError(string.Format("{0}. {1}", Constants.ErrorRecordNotFound, resp.Message), MethodBase.GetCurrentMethod().Name);
                 return null;
             }
         }

@@ -1730,10 +1730,10 @@ namespace BRIROREN.Common.Data
 
         public static MerchantProduct GetMerchantProduct(string _id)
         {
-            MerchantProductComponent parComp = new MerchantProductComponent();
+            MerchantProductComponent merchComp = new MerchantProductComponent();
             MerchantProduct retval = new MerchantProduct();
 
-            ApiResponse resp = parComp.GetRecord(_id);
+            ApiResponse resp = merchComp.GetRecord(_id);
 
             if (resp.Success)
             {
@@ -1754,14 +1754,14 @@ namespace BRIROREN.Common.Data
 
         public static ApiResponse AddMerchantProduct(MerchantProduct _rec)
         {
-            MerchantProductComponent parComp = new MerchantProductComponent();
+            MerchantProductComponent merchComp = new MerchantProductComponent();
             ApiResponse resp = new ApiResponse();
 
             logger.LogDebug("Add Merchant Product Record", MethodBase.GetCurrentMethod().Name);
 
             try
             {
-                resp = parComp.AddRecord(_rec);
+                resp = merchComp.AddRecord(_rec);
 
                 var auditKey = "MerchantCode: " + _rec.MerchantCode + ", ProductCode: " + _rec.ProductCode;
 
@@ -1778,7 +1778,7 @@ namespace BRIROREN.Common.Data
 
         public static ApiResponse UpdateMerchantProduct(MerchantProduct _rec, bool updateDate = true)
         {
-            MerchantProductComponent parComp = new MerchantProductComponent();
+            MerchantProductComponent merchComp = new MerchantProductComponent();
             ApiResponse resp = new ApiResponse();
 
             logger.LogDebug("Update Merchant Product Record", MethodBase.GetCurrentMethod().Name);
@@ -1787,7 +1787,7 @@ namespace BRIROREN.Common.Data
             {
                 if (updateDate) _rec.UpdatedDate = System.DateTime.Now;
 
-                resp = parComp.UpdateRecord(_rec);
+                resp = merchComp.UpdateRecord(_rec);
 
                 var auditKey = "MerchantCode: " + _rec.MerchantCode + ", ProductCode: " + _rec.ProductCode;
 
@@ -1809,16 +1809,16 @@ namespace BRIROREN.Common.Data
 
             try
             {
-                MerchantProductComponent parComp = new MerchantProductComponent();
+                MerchantProductComponent merchComp = new MerchantProductComponent();
                 if (softdelete)
                 {
                     _rec.UpdatedDate = DateTime.Now;
                     _rec.RowStatus = Globals.RowStatusDeleted;
-                    retval = parComp.UpdateRecord(_rec);
+                    retval = merchComp.UpdateRecord(_rec);
                 }
                 else
                 {
-                    retval = parComp.DeleteRecord(_rec.Id.ToString());
+                    retval = merchComp.DeleteRecord(_rec.Id.ToString());
                 }
 
                 var auditKey = "MerchantCode: " + _rec.MerchantCode + ", ProductCode: " + _rec.ProductCode;
@@ -1841,9 +1841,9 @@ namespace BRIROREN.Common.Data
 
             try
             {
-                MerchantProductComponent parComp = new MerchantProductComponent();
+                MerchantProductComponent merchComp = new MerchantProductComponent();
 
-                retval = parComp.DeleteAllRecord();
+                retval = merchComp.DeleteAllRecord();
 
                 AddAuditLog(Globals.UserId, ModuleName, "Delete", string.Format(msgDeleteMerchantProduct, Globals.UserId), "All existing records", retval.Success ? msgOK : msgError);
             }
@@ -2302,8 +2302,8 @@ namespace BRIROREN.Common.Data
 
         public static bool PaymentCategoryExist()
         {
-            PaymentCategoryComponent merchComp = new PaymentCategoryComponent();
-            ApiResponse resp = merchComp.AnyRecordExist();
+            PaymentCategoryComponent catComp = new PaymentCategoryComponent();
+            ApiResponse resp = catComp.AnyRecordExist();
 
             if (!resp.Success)
             {
@@ -2328,8 +2328,8 @@ namespace BRIROREN.Common.Data
         /// </summary>
         public static bool BankHolidayExist()
         {
-            BankHolidayComponent merchComp = new BankHolidayComponent();
-            ApiResponse resp = merchComp.GetCurrentYearHolidayRecords();
+            BankHolidayComponent banhComp = new BankHolidayComponent();
+            ApiResponse resp = banhComp.GetCurrentYearHolidayRecords();
 
             if (!resp.Success)
             {

@@ -551,18 +551,18 @@ namespace BRIROREN.Common.Data
                 if (retval.Success && !isLogin)
                 {
                     //module
-                    ApiResponse res1 = UserModulePermissionComp.GetRecord(_rec.UserId);
-                    if (res1.Success)
+                    ApiResponse resModule = UserModulePermissionComp.GetRecord(_rec.UserId);
+                    if (resModule.Success)
                     {
-                        IEnumerable<ApplicationUserModulePermission> up = res1.Data as IEnumerable<ApplicationUserModulePermission>;
+                        IEnumerable<ApplicationUserModulePermission> up = resModule.Data as IEnumerable<ApplicationUserModulePermission>;
                         if (up != null)
                         {
                             var r = up.FirstOrDefault();
                         }
-                        ApiResponse res2 = UserModulePermissionComp.UpdateRecord(_rec.ModulePermission);
-                        if (!res2.Success)
+                        ApiResponse resUpdate = UserModulePermissionComp.UpdateRecord(_rec.ModulePermission);
+                        if (!resUpdate.Success)
                         {
-                            retval = res2;
+                            retval = resUpdate;
                         }
 
                     }
@@ -574,18 +574,18 @@ namespace BRIROREN.Common.Data
                     }
 
 
-                    ApiResponse res = UserPermissionComp.GetRecord(_rec.UserId);
-                    if (res.Success)
+                    ApiResponse resPermission = UserPermissionComp.GetRecord(_rec.UserId);
+                    if (resPermission.Success)
                     {
-                        IEnumerable<ApplicationUserPermission> up = res.Data as IEnumerable<ApplicationUserPermission>;
+                        IEnumerable<ApplicationUserPermission> up = resPermission.Data as IEnumerable<ApplicationUserPermission>;
                         if (up != null)
                         {
                             var r = up.FirstOrDefault();
                         }
-                        ApiResponse res2 = UserPermissionComp.UpdateRecord(_rec.Permission);
-                        if (!res2.Success)
+                        ApiResponse resUpdate = UserPermissionComp.UpdateRecord(_rec.Permission);
+                        if (!resUpdate.Success)
                         {
-                            retval = res2;
+                            retval = resUpdate;
                         }
                     }
                     else
@@ -593,18 +593,18 @@ namespace BRIROREN.Common.Data
                         UserPermissionComp.AddRecord(_rec.Permission);
                     }
 
-                    ApiResponse res3 = UserRppPermissionComp.GetRecord(_rec.UserId);
-                    if (res3.Success)
+                    ApiResponse resRpp = UserRppPermissionComp.GetRecord(_rec.UserId);
+                    if (resRpp.Success)
                     {
-                        IEnumerable<ApplicationUserRppPermission> up = res3.Data as IEnumerable<ApplicationUserRppPermission>;
+                        IEnumerable<ApplicationUserRppPermission> up = resRpp.Data as IEnumerable<ApplicationUserRppPermission>;
                         if (up != null)
                         {
                             var r = up.FirstOrDefault();
                         }
-                        ApiResponse res2 = UserRppPermissionComp.UpdateRecord(_rec.RppPermission);
-                        if (!res2.Success)
+                        ApiResponse resUpdate = UserRppPermissionComp.UpdateRecord(_rec.RppPermission);
+                        if (!resUpdate.Success)
                         {
-                            retval = res2;
+                            retval = resUpdate;
                         }
                     }
                     else

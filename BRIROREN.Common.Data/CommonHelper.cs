@@ -121,7 +121,6 @@ namespace BRIROREN.Common.Data
 
                 if (record != null)
                 {
-                    var pwd = Utility.CreatePasswordHash(_pwd, record.Salt);
                     if (record.Password == Utility.CreatePasswordHash(_pwd, record.Salt))
                     {
                         retval = true;
@@ -225,7 +224,6 @@ namespace BRIROREN.Common.Data
                 // GetSuperUserById, so it reaches the caller as an exception, not as false.
                 if (record == null) return false;
 
-                var pwd = Utility.CreatePasswordHash(_pwd, record.Salt);
                 if (record.Password == Utility.CreatePasswordHash(_pwd, record.Salt))
                 {
                     Globals.UserId = _userid;
@@ -1436,7 +1434,6 @@ namespace BRIROREN.Common.Data
         public static ApiResponse AddParameter(ApplicationParameter _rec)
         {
             ApiResponse retval = new ApiResponse();
-            ApplicationParameter paramrec = new ApplicationParameter();
 
             ParameterComponent parComp = new ParameterComponent();
 
@@ -1462,7 +1459,6 @@ namespace BRIROREN.Common.Data
         public static ApiResponse AddUpdateParameter(ApplicationParameter _rec)
         {
             ApiResponse retval = new ApiResponse();
-            ApplicationParameter paramrec = new ApplicationParameter();
 
             ParameterComponent parComp = new ParameterComponent();
 
@@ -1495,7 +1491,6 @@ namespace BRIROREN.Common.Data
         public static ApiResponse UpdateParameter(ApplicationParameter _rec)
         {
             ApiResponse retval = new ApiResponse();
-            ApplicationParameter paramrec = new ApplicationParameter();
 
             ParameterComponent parComp = new ParameterComponent();
 
@@ -1523,7 +1518,6 @@ namespace BRIROREN.Common.Data
         public static ApiResponse DeleteParameter(ApplicationParameter _rec, bool softdelete = false)
         {
             ApiResponse retval = new ApiResponse();
-            ApplicationParameter paramrec = new ApplicationParameter();
 
             ParameterComponent parComp = new ParameterComponent();
 

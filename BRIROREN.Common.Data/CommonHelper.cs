@@ -2354,7 +2354,7 @@ namespace BRIROREN.Common.Data
             limitType = "";
             if (biller != null && biller.MinimumAmount != null)
             {
-                if (PaymentAmount < ((decimal)biller.MinimumAmount) && biller.MinimumAmount != null)
+                if (PaymentAmount < biller.MinimumAmount && biller.MinimumAmount != null)
                 {
                     amtTxt = (decimal)biller.MinimumAmount;
                     limitType = "Biller";

@@ -273,12 +273,12 @@ namespace BRIROREN.Common.Data
         /// list it returns an empty new user. If the list is empty it returns null from
         /// FirstOrDefault.
         /// </summary>
-        public static ApplicationUser GetUserByUserId(string _id)
+        public static ApplicationUser GetUserByUserId(string _userId)
         {
             ApplicationUser retval = new ApplicationUser();
 
             UserComp = new UserComponent();
-            ApiResponse resp = UserComp.GetUserByUserId(_id);
+            ApiResponse resp = UserComp.GetUserByUserId(_userId);
 
             if (resp.Success)
             {
@@ -1225,19 +1225,19 @@ namespace BRIROREN.Common.Data
         /// The result is filtered again for an exact, case-sensitive name match. A name that
         /// differs only in case gives null.
         /// </summary>
-        public static CompanyProfile GetCompanyByName(string _id)
+        public static CompanyProfile GetCompanyByName(string _name)
         {
             CompanyProfile retval = new CompanyProfile();
             CompanyComponent resComp = new CompanyComponent();
             UserPermissionComp = new UserPermissionComponent();
-            ApiResponse resp = resComp.GetRecordByName(_id);
+            ApiResponse resp = resComp.GetRecordByName(_name);
 
             if (resp.Success)
             {
                 IEnumerable<CompanyProfile> comp = resp.Data as IEnumerable<CompanyProfile>;
                 if (comp != null)
                 {
-                    retval = comp.FirstOrDefault(p => p.CompanyName == _id);
+                    retval = comp.FirstOrDefault(p => p.CompanyName == _name);
                     if (retval != null) resp.Success = true;
                 }
 

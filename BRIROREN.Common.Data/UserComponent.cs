@@ -203,7 +203,7 @@ namespace BRIROREN.Common.Data
         /// the error and then rethrows it, so callers get an exception instead of a failed
         /// response.
         /// </summary>
-        public ApiResponse GetUserByUserId(string _name)
+        public ApiResponse GetUserByUserId(string _userId)
         {
             Resp = new ApiResponse();
 
@@ -217,7 +217,7 @@ namespace BRIROREN.Common.Data
 
                     string qry = string.Format("SELECT * FROM {0} WHERE UserId=@UserId ORDER BY CreatedDate DESC", Constants.UserTable);
                     cmd.CommandText = qry;
-                    cmd.Parameters.AddWithValue("@UserId", _name);
+                    cmd.Parameters.AddWithValue("@UserId", _userId);
                     cmd.Connection = connection;
 
                     DataTable dt = new DataTable();

@@ -81,7 +81,7 @@ namespace BRIROREN.Common.Data
         #endregion
 
         #region GetRecord
-        public ApiResponse GetRecord(string _id)
+        public ApiResponse GetRecord(string _userId)
         {
             Resp = new ApiResponse();
             OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -93,7 +93,7 @@ namespace BRIROREN.Common.Data
                 // UserId is the lookup key, so the list holds every row for that user.
                 string cmdText = string.Format("SELECT * FROM {0} WHERE UserId=@UserId", TableName);
                 cmd.CommandText = cmdText;
-                cmd.Parameters.AddWithValue("@UserId", _id);
+                cmd.Parameters.AddWithValue("@UserId", _userId);
 
                 cmd.Connection = conn;
                 DataTable table = new DataTable();
@@ -270,7 +270,7 @@ namespace BRIROREN.Common.Data
         #endregion
 
         #region DeleteRecord
-        public ApiResponse DeleteRecord(string _id)
+        public ApiResponse DeleteRecord(string _userId)
         {
             Resp = new ApiResponse();
             OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -284,7 +284,7 @@ namespace BRIROREN.Common.Data
                 cmd.CommandText = cmdText;
                 // Binding is positional, so this single value fills @UserId regardless of its
                 // name.
-                cmd.Parameters.AddWithValue("@Id", _id);
+                cmd.Parameters.AddWithValue("@Id", _userId);
 
                 cmd.Connection = conn;
                 int count = cmd.ExecuteNonQuery();

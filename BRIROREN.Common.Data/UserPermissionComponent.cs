@@ -82,7 +82,7 @@ namespace BRIROREN.Common.Data
         /// Returns all rows for the user id. Success is set only when at least one row is found.
         /// Otherwise Data is an empty list.
         /// </summary>
-        public ApiResponse GetRecord(string _id)
+        public ApiResponse GetRecord(string _userId)
         {
             Resp = new ApiResponse();
             OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -96,7 +96,7 @@ namespace BRIROREN.Common.Data
                 cmd.CommandText = sql;
                 // Bound by position to the single marker. The name is informational only under OLE
                 // DB.
-                cmd.Parameters.AddWithValue("@UserId", _id);
+                cmd.Parameters.AddWithValue("@UserId", _userId);
 
                 cmd.Connection = conn;
 
@@ -295,7 +295,7 @@ namespace BRIROREN.Common.Data
         /// Deletes every row for the user id. Success is true only when the affected count is above
         /// zero.
         /// </summary>
-        public ApiResponse DeleteRecord(string _id)
+        public ApiResponse DeleteRecord(string _userId)
         {
             Resp = new ApiResponse();
 
@@ -310,7 +310,7 @@ namespace BRIROREN.Common.Data
                 cmd.CommandText = sql;
                 // The name does not match @UserId in the SQL, but OLE DB binds this only value
                 // positionally.
-                cmd.Parameters.AddWithValue("@Id", _id);
+                cmd.Parameters.AddWithValue("@Id", _userId);
 
                 cmd.Connection = conn;
 

@@ -88,11 +88,11 @@ namespace BRIROREN.Common.Data
         }
 
         /// <summary>
-        /// Looks up all rows whose UserId equals _id. Success is set true only when at least one
+        /// Looks up all rows whose UserId equals _userId. Success is set true only when at least one
         /// row matches. On no match, Data is an empty list and Success is left as the new response
         /// set it.
         /// </summary>
-        public ApiResponse GetRecord(string _id)
+        public ApiResponse GetRecord(string _userId)
         {
             Resp = new ApiResponse();
             OleDbConnection conn = new OleDbConnection(ConnStr);
@@ -106,7 +106,7 @@ namespace BRIROREN.Common.Data
                 cmd.CommandText = sql;
                 // OLE DB binds parameters by position, not by name, so this value fills the first
                 // parameter marker in the SQL.
-                cmd.Parameters.AddWithValue("@UserId", _id);
+                cmd.Parameters.AddWithValue("@UserId", _userId);
 
                 cmd.Connection = conn;
 
@@ -306,7 +306,7 @@ namespace BRIROREN.Common.Data
         /// Removes all rows for the given user id. Success is true only when at least one row was
         /// removed. Zero rows gives "Record not found".
         /// </summary>
-        public ApiResponse DeleteRecord(string _id)
+        public ApiResponse DeleteRecord(string _userId)
         {
             Resp = new ApiResponse();
 
@@ -321,7 +321,7 @@ namespace BRIROREN.Common.Data
                 cmd.CommandText = sql;
                 // The name differs from @UserId in the SQL, but OLE DB binds by position, so this
                 // single value fills the only marker.
-                cmd.Parameters.AddWithValue("@Id", _id);
+                cmd.Parameters.AddWithValue("@Id", _userId);
 
                 cmd.Connection = conn;
 

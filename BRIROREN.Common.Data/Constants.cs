@@ -64,7 +64,7 @@ namespace BRIROREN.Common.Data
         // Header 
         public const string strGroupAppSetting = "AppSettings";
         // app.config keys
-        public const string sRptStandardHeaader = "RptStdHeader";
+        public const string sRptStandardHeader = "RptStdHeader";
         /// <summary>
         /// Each value must match a key in the configuration file exactly. Renaming a field here
         /// changes nothing at run time, but changing its text breaks the lookup.

@@ -17,7 +17,6 @@ namespace PaymentConversionTool
 		/// </summary>
 		public static System.Collections.Generic.Dictionary<int, string> GPGEncryptFile(string TmpFileName, string exportFilename, string enckey)
 		{
-			string text = "D:\\GNUPGHome\\gpg.exe";
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
 			string text2 = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
@@ -26,8 +25,8 @@ namespace PaymentConversionTool
 			processStartInfo.RedirectStandardOutput = true;
 			processStartInfo.CreateNoWindow = true;
 			processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			processStartInfo.FileName = text;
-			processStartInfo.Arguments = string.Format("--recipient {0} --always-trust --armor --yes --output \"{1}\" --encrypt \"{2}\"", QuoteArgument(enckey), EscapeArgument(exportFilename), EscapeArgument(TmpFileName));
+			processStartInfo.FileName = GPGPath + GPGExe;
+			processStartInfo.Arguments = string.Format(GPGEncryptCmd, QuoteArgument(enckey), EscapeArgument(exportFilename), EscapeArgument(TmpFileName));
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
 			// Standard error is read fully before standard output. Lines are joined with no
 			// separator, so the result is one run of text.
@@ -54,7 +53,6 @@ namespace PaymentConversionTool
 		/// </summary>
 		public static System.Collections.Generic.Dictionary<int, string> GPGDecryptFile(string TmpFileName, string exportFilename, string enckey, string passwd)
 		{
-			string text = "D:\\GNUPGHome\\gpg.exe";
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
 			string text2 = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
@@ -63,14 +61,9 @@ namespace PaymentConversionTool
 			processStartInfo.RedirectStandardOutput = true;
 			processStartInfo.CreateNoWindow = true;
 			processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			processStartInfo.FileName = text;
+			processStartInfo.FileName = GPGPath + GPGExe;
 			processStartInfo.RedirectStandardInput = true;
-			processStartInfo.Arguments = string.Format("--recipient {0} --passphrase-fd 0 --always-trust --armor --yes --output \"{1}\" --decrypt \"{2}\"", new object[]
-			{
-				QuoteArgument(enckey),
-				EscapeArgument(exportFilename),
-				EscapeArgument(TmpFileName)
-			});
+			processStartInfo.Arguments = string.Format(GPGDecryptCmd, QuoteArgument(enckey), EscapeArgument(exportFilename), EscapeArgument(TmpFileName));
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
 			process.StandardInput.WriteLine(passwd);
 			process.StandardInput.Close();
@@ -97,7 +90,6 @@ namespace PaymentConversionTool
 		/// </summary>
 		public static System.Collections.Generic.Dictionary<int, string> GPGImportKeyRing(string keyringFileName)
 		{
-			string text = "D:\\GNUPGHome\\gpg.exe";
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
 			string text2 = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
@@ -106,8 +98,8 @@ namespace PaymentConversionTool
 			processStartInfo.RedirectStandardOutput = true;
 			processStartInfo.CreateNoWindow = true;
 			processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-			processStartInfo.FileName = text;
-			processStartInfo.Arguments = string.Format("--import {0}", QuoteArgument(keyringFileName));
+			processStartInfo.FileName = GPGPath + GPGExe;
+			processStartInfo.Arguments = string.Format(GPGImportCmd, QuoteArgument(keyringFileName));
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
 			while (!process.StandardError.EndOfStream)
 			{

@@ -18,7 +18,7 @@ namespace PaymentConversionTool
 		public static System.Collections.Generic.Dictionary<int, string> GPGEncryptFile(string TmpFileName, string exportFilename, string enckey)
 		{
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
-			string text2 = "";
+			string messages = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
 			processStartInfo.RedirectStandardError = true;
 			processStartInfo.UseShellExecute = false;
@@ -32,18 +32,18 @@ namespace PaymentConversionTool
 			// separator, so the result is one run of text.
 			while (!process.StandardError.EndOfStream)
 			{
-				string text3 = process.StandardError.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text3);
-				text2 += text3;
+				string errorLine = process.StandardError.ReadLine();
+				System.Diagnostics.Debug.WriteLine(errorLine);
+				messages += errorLine;
 			}
 			while (!process.StandardOutput.EndOfStream)
 			{
-				string text4 = process.StandardOutput.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text4);
-				text2 += text4;
+				string outputLine = process.StandardOutput.ReadLine();
+				System.Diagnostics.Debug.WriteLine(outputLine);
+				messages += outputLine;
 			}
 			process.WaitForExit();
-			dictionary[process.ExitCode] = text2;
+			dictionary[process.ExitCode] = messages;
 			process.Dispose();
 			return dictionary;
 		}
@@ -54,7 +54,7 @@ namespace PaymentConversionTool
 		public static System.Collections.Generic.Dictionary<int, string> GPGDecryptFile(string TmpFileName, string exportFilename, string enckey, string passwd)
 		{
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
-			string text2 = "";
+			string messages = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
 			processStartInfo.RedirectStandardError = true;
 			processStartInfo.UseShellExecute = false;
@@ -69,18 +69,18 @@ namespace PaymentConversionTool
 			process.StandardInput.Close();
 			while (!process.StandardError.EndOfStream)
 			{
-				string text3 = process.StandardError.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text3);
-				text2 += text3;
+				string errorLine = process.StandardError.ReadLine();
+				System.Diagnostics.Debug.WriteLine(errorLine);
+				messages += errorLine;
 			}
 			while (!process.StandardOutput.EndOfStream)
 			{
-				string text4 = process.StandardOutput.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text4);
-				text2 += text4;
+				string outputLine = process.StandardOutput.ReadLine();
+				System.Diagnostics.Debug.WriteLine(outputLine);
+				messages += outputLine;
 			}
 			process.WaitForExit();
-			dictionary[process.ExitCode] = text2;
+			dictionary[process.ExitCode] = messages;
 			process.Dispose();
 			return dictionary;
 		}
@@ -91,7 +91,7 @@ namespace PaymentConversionTool
 		public static System.Collections.Generic.Dictionary<int, string> GPGImportKeyRing(string keyringFileName)
 		{
 			System.Collections.Generic.Dictionary<int, string> dictionary = new System.Collections.Generic.Dictionary<int, string>();
-			string text2 = "";
+			string messages = "";
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
 			processStartInfo.RedirectStandardError = true;
 			processStartInfo.UseShellExecute = false;
@@ -103,18 +103,18 @@ namespace PaymentConversionTool
             System.Diagnostics.Process process = System.Diagnostics.Process.Start(processStartInfo);
 			while (!process.StandardError.EndOfStream)
 			{
-				string text3 = process.StandardError.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text3);
-				text2 += text3;
+				string errorLine = process.StandardError.ReadLine();
+				System.Diagnostics.Debug.WriteLine(errorLine);
+				messages += errorLine;
 			}
 			while (!process.StandardOutput.EndOfStream)
 			{
-				string text4 = process.StandardOutput.ReadLine();
-				System.Diagnostics.Debug.WriteLine(text4);
-				text2 += text4;
+				string outputLine = process.StandardOutput.ReadLine();
+				System.Diagnostics.Debug.WriteLine(outputLine);
+				messages += outputLine;
 			}
 			process.WaitForExit();
-			dictionary[process.ExitCode] = text2;
+			dictionary[process.ExitCode] = messages;
 			process.Dispose();
 			return dictionary;
 		}

@@ -18,19 +18,19 @@ namespace PaymentConversionTool
         }
 
 
-        public static void ErrorDialog(string exm)
+        public static void ErrorDialog(string message)
         {
-            MessageBox.Show(exm, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
-        public static void InfoDialog(string exm, string title = "Information")
+        public static void InfoDialog(string message, string title = "Information")
         {
-            MessageBox.Show(exm, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
-        public static DialogResult QuestionDialog(string exm, string title = "Confirm Action")
+        public static DialogResult QuestionDialog(string message, string title = "Confirm Action")
         {
-            return MessageBox.Show(exm, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            return MessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         }
 
         /// <summary>
@@ -77,9 +77,9 @@ namespace PaymentConversionTool
             {
                 ((FrmJompayMain)myFrm.MdiParent).SetStatustext(pMsg);
             }
-            catch (Exception sex)
+            catch (Exception ex)
             {
-                MessageBox.Show("An error occured while trying to send a message to update the StatusMessage. " + sex, "Warning",
+                MessageBox.Show("An error occured while trying to send a message to update the StatusMessage. " + ex, "Warning",
                             MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }

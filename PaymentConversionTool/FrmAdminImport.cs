@@ -611,7 +611,7 @@ namespace PaymentConversionTool
                             continue;
                         }
 
-                        MerchantProduct newBank = new MerchantProduct
+                        MerchantProduct newMerchantProduct = new MerchantProduct
                         {
                             CompanyRegistrationNo = r.CompanyRegistrationNo,
                             CreditingAgent = r.CreditingAgent,
@@ -629,7 +629,7 @@ namespace PaymentConversionTool
                             CreatedDate = dtNow,
                         };
 
-                        CommonHelper.AddMerchantProduct(newBank);
+                        CommonHelper.AddMerchantProduct(newMerchantProduct);
                     }
                 }
 
@@ -906,7 +906,7 @@ namespace PaymentConversionTool
                             continue;
                         }
 
-                        PaymentCategory newBank = new PaymentCategory
+                        PaymentCategory newPaymentCategory = new PaymentCategory
                         {
                             CategoryCode = r.CategoryCode,
                             CategorySubCode = r.CategorySubCode,
@@ -918,7 +918,7 @@ namespace PaymentConversionTool
                             CreatedDate = dtNow,
                         };
 
-                        CommonHelper.AddPaymentCategory(newBank);
+                        CommonHelper.AddPaymentCategory(newPaymentCategory);
                     }
                 }
 
@@ -1167,7 +1167,7 @@ namespace PaymentConversionTool
                 {
                     if (r.Import)
                     {
-                        BankHoliday newBank = new BankHoliday
+                        BankHoliday newBankHoliday = new BankHoliday
                         {
                             HolidayName = r.HolidayName,
                             HolidayDate = r.HolidayDate,
@@ -1178,7 +1178,7 @@ namespace PaymentConversionTool
                             CreatedDate = dtNow,
                         };
 
-                        CommonHelper.AddBankHoliday(newBank);
+                        CommonHelper.AddBankHoliday(newBankHoliday);
                     }
                 }
 

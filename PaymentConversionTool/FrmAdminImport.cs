@@ -377,7 +377,7 @@ namespace PaymentConversionTool
             var r = importBankList[rowindex];
             // UsedByRpp is held as text. Only the exact value "True" maps to true; anything else,
             // including "true", maps to false.
-            Bank record = new Bank { BIC = r.BIC, BankName = r.BankName, UsedByRPP = (r.UsedByRpp.Equals("True") ? true : false) };
+            Bank record = new Bank { BIC = r.BIC, BankName = r.BankName, UsedByRPP = r.UsedByRpp.Equals("True") };
             FrmAddUpdateBicCode f = new FrmAddUpdateBicCode(record) { ImportMode = true };
 
             f.ShowDialog();
@@ -392,7 +392,7 @@ namespace PaymentConversionTool
             {
                 BIC = rec.BIC,
                 BankName = rec.BankName,
-                UsedByRpp = rec.UsedByRPP == true ? "True" : "False",
+                UsedByRpp = rec.UsedByRPP ? "True" : "False",
                 Import = r.Import,
                 ImportStatus = r.ImportStatus,
             };

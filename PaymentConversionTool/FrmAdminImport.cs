@@ -88,7 +88,6 @@ namespace PaymentConversionTool
         {
             InitializeComponent();
             logger.EnterMethod(MethodBase.GetCurrentMethod().Name);
-            ToolTip tooltip = new ToolTip();
         }
 
         private void RPPTabControl_Selected(object sender, TabControlEventArgs e)
@@ -120,7 +119,7 @@ namespace PaymentConversionTool
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     ImportBicFileName = ofd.FileName;
-                    int count = ReadBankBICFile(ImportBicFileName);
+                    ReadBankBICFile(ImportBicFileName);
                     SetupDgvBIC();
 
                     // The flag is cleared for the new file so its rows can still be edited if the
@@ -433,7 +432,7 @@ namespace PaymentConversionTool
                     // The file name is kept so that validation after an edit can restore it on
                     // rebuilt rows.
                     ImportmerchantProductFileName = ofd.FileName;
-                    int count = ReadMerchantProductFile(ofd.FileName);
+                    ReadMerchantProductFile(ofd.FileName);
                     SetupDGVMerchant();
 
                     merchantProductImported = false;
@@ -750,7 +749,7 @@ namespace PaymentConversionTool
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     ImportpaymentCategoryFileName = ofd.FileName;
-                    int count = ReadPaymentCategoryFile(ImportpaymentCategoryFileName);
+                    ReadPaymentCategoryFile(ImportpaymentCategoryFileName);
                     SetupDGVPaymentCategory();
 
                     paymentCategoryImported = false;
@@ -1023,7 +1022,7 @@ namespace PaymentConversionTool
                     LoadBankHolidays();
 
                     ImportbankHolidayFileName = ofd.FileName;
-                    int count = ReadBankHolidayFile(ImportbankHolidayFileName);
+                    ReadBankHolidayFile(ImportbankHolidayFileName);
                     SetupDGVBankHoliday();
 
                     bankHolidayImported = false;
@@ -1282,10 +1281,9 @@ namespace PaymentConversionTool
 
         private void ExportBICSample()
         {
-            string fileName = FileBICExport;
             SaveFileDialog ofd = new SaveFileDialog
             {
-                FileName = string.Format(fileName, DateTime.Now.ToString("yyMMdd"))
+                FileName = string.Format(FileBICExport, DateTime.Now.ToString("yyMMdd"))
             };
 
             if (ofd.ShowDialog() == DialogResult.OK)
@@ -1316,10 +1314,9 @@ namespace PaymentConversionTool
 
         private void ExportMerchantProductSample()
         {
-            string fileName = FileMerchantProductExport;
             SaveFileDialog ofd = new SaveFileDialog
             {
-                FileName = string.Format(fileName, DateTime.Now.ToString("yyMMdd"))
+                FileName = string.Format(FileMerchantProductExport, DateTime.Now.ToString("yyMMdd"))
             };
 
             if (ofd.ShowDialog() == DialogResult.OK)

@@ -1281,18 +1281,18 @@ namespace PaymentConversionTool
 
         private void ExportBICSample()
         {
-            SaveFileDialog ofd = new SaveFileDialog
+            SaveFileDialog sfd = new SaveFileDialog
             {
                 FileName = string.Format(FileBICExport, DateTime.Now.ToString("yyMMdd"))
             };
 
-            if (ofd.ShowDialog() == DialogResult.OK)
+            if (sfd.ShowDialog() == DialogResult.OK)
             {
                 // Exports the rows currently held: the filtered rows of the last file read, or,
                 // after an import, only the ticked rows. With no file read, the list is empty.
-                if (ImportHelper.WriteCSVRecords<BankImport, BankImportMap>(importBankList, ofd.FileName, false, ","))
+                if (ImportHelper.WriteCSVRecords<BankImport, BankImportMap>(importBankList, sfd.FileName, false, ","))
                 {
-                    WFormHelper.InfoDialog(string.Format(msgBICExported, ofd.FileName), "Information");
+                    WFormHelper.InfoDialog(string.Format(msgBICExported, sfd.FileName), "Information");
                 }
                 else
                     WFormHelper.ErrorDialog(errExportFailed);
@@ -1314,17 +1314,17 @@ namespace PaymentConversionTool
 
         private void ExportMerchantProductSample()
         {
-            SaveFileDialog ofd = new SaveFileDialog
+            SaveFileDialog sfd = new SaveFileDialog
             {
                 FileName = string.Format(FileMerchantProductExport, DateTime.Now.ToString("yyMMdd"))
             };
 
-            if (ofd.ShowDialog() == DialogResult.OK)
+            if (sfd.ShowDialog() == DialogResult.OK)
             {
                 // Exports the rows currently held, which after an import are only the ticked rows.
-                if (ImportHelper.WriteCSVRecords<MerchantProductImport, MerchantProductImportMap>(importMerchantProductList, ofd.FileName, true, ","))
+                if (ImportHelper.WriteCSVRecords<MerchantProductImport, MerchantProductImportMap>(importMerchantProductList, sfd.FileName, true, ","))
                 {
-                    WFormHelper.InfoDialog(string.Format(msgMerchantProductExported, ofd.FileName), "Information");
+                    WFormHelper.InfoDialog(string.Format(msgMerchantProductExported, sfd.FileName), "Information");
                 }
                 else
                     WFormHelper.ErrorDialog(errExportFailed);

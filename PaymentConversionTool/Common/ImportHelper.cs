@@ -19,28 +19,28 @@ namespace PaymentConversionTool.Common
 
         public static OpenFileDialog OpenCSVFile(string title)
         {
-            var _file = new OpenFileDialog();
-            _file.Filter = "CSV files | *.csv";
-            _file.Title = title;
-            return _file;
+            var dialog = new OpenFileDialog();
+            dialog.Filter = "CSV files | *.csv";
+            dialog.Title = title;
+            return dialog;
         }
 
         public static OpenFileDialog OpenTXTFile(string title)
         {
-            var _file = new OpenFileDialog();
-            _file.Filter = "TXT files | *.txt";
-            _file.Title = title;
-            return _file;
+            var dialog = new OpenFileDialog();
+            dialog.Filter = "TXT files | *.txt";
+            dialog.Title = title;
+            return dialog;
         }
 
         public static OpenFileDialog OpenCSVOrTXTFile(string title)
         {
-            var _file = new OpenFileDialog();
+            var dialog = new OpenFileDialog();
             // Each filter needs a description and a pattern separated by a pipe; the spaces become
             // part of the patterns.
-            _file.Filter = "CSV files | *.csv | TXT files | *.txt";
-            _file.Title = title;
-            return _file;
+            dialog.Filter = "CSV files | *.csv | TXT files | *.txt";
+            dialog.Title = title;
+            return dialog;
         }
 
 
@@ -74,7 +74,7 @@ namespace PaymentConversionTool.Common
                     recs.AddRange(csv.GetRecords<T>());
                 }
             }
-            return recs ?? null;
+            return recs;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace PaymentConversionTool.Common
                 csv.Context.RegisterClassMap<TMap>();
                 recs = csv.GetRecords<T>().ToList<T>();
             }
-            return recs ?? null;
+            return recs;
         }
 
 

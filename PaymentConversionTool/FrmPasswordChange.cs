@@ -197,12 +197,12 @@ namespace PaymentConversionTool
 
         #region Helper method
 
-        private void GetUser(string _id)
+        private void GetUser(string userId)
         {
-            if (!string.IsNullOrEmpty(_id))
+            if (!string.IsNullOrEmpty(userId))
             {
                 // A null result leaves ActiveRecord null and the user id box empty.
-                ActiveRecord = CommonHelper.GetUserByUserId(_id);
+                ActiveRecord = CommonHelper.GetUserByUserId(userId);
                 if (ActiveRecord != null)
                 {
                     txtUserId.Text = ActiveRecord.UserId;

@@ -28,7 +28,7 @@ namespace PaymentConversionTool
             this.tabPage2 = new System.Windows.Forms.TabPage();
             this.lnkBillerTemplateFile = new System.Windows.Forms.LinkLabel();
             this.btnImportBiller = new System.Windows.Forms.Button();
-            this.btnIOpenBillerFIle = new System.Windows.Forms.Button();
+            this.btnOpenBillerFile = new System.Windows.Forms.Button();
             this.dgvBiller = new System.Windows.Forms.DataGridView();
             this.tabControl1.SuspendLayout();
             this.tabPage1.SuspendLayout();
@@ -130,7 +130,7 @@ namespace PaymentConversionTool
             this.tabPage2.BackColor = System.Drawing.SystemColors.Control;
             this.tabPage2.Controls.Add(this.lnkBillerTemplateFile);
             this.tabPage2.Controls.Add(this.btnImportBiller);
-            this.tabPage2.Controls.Add(this.btnIOpenBillerFIle);
+            this.tabPage2.Controls.Add(this.btnOpenBillerFile);
             this.tabPage2.Controls.Add(this.dgvBiller);
             this.tabPage2.Location = new System.Drawing.Point(4, 25);
             this.tabPage2.Name = "tabPage2";
@@ -162,15 +162,15 @@ namespace PaymentConversionTool
             this.btnImportBiller.UseVisualStyleBackColor = true;
             this.btnImportBiller.Click += new System.EventHandler(this.btnImportBiller_Click);
             // 
-            // btnIOpenBillerFIle
+            // btnOpenBillerFile
             // 
-            this.btnIOpenBillerFIle.Location = new System.Drawing.Point(3, 10);
-            this.btnIOpenBillerFIle.Name = "btnIOpenBillerFIle";
-            this.btnIOpenBillerFIle.Size = new System.Drawing.Size(75, 25);
-            this.btnIOpenBillerFIle.TabIndex = 3;
-            this.btnIOpenBillerFIle.Text = "&File";
-            this.btnIOpenBillerFIle.UseVisualStyleBackColor = true;
-            this.btnIOpenBillerFIle.Click += new System.EventHandler(this.btnOpenBillerFile_Click);
+            this.btnOpenBillerFile.Location = new System.Drawing.Point(3, 10);
+            this.btnOpenBillerFile.Name = "btnOpenBillerFile";
+            this.btnOpenBillerFile.Size = new System.Drawing.Size(75, 25);
+            this.btnOpenBillerFile.TabIndex = 3;
+            this.btnOpenBillerFile.Text = "&File";
+            this.btnOpenBillerFile.UseVisualStyleBackColor = true;
+            this.btnOpenBillerFile.Click += new System.EventHandler(this.btnOpenBillerFile_Click);
             // 
             // dgvBiller
             // 
@@ -232,7 +232,7 @@ namespace PaymentConversionTool
         private System.Windows.Forms.Button btnOpenPaymentFile;
         private System.Windows.Forms.DataGridView dgvPayment;
         private System.Windows.Forms.Button btnImportBiller;
-        private System.Windows.Forms.Button btnIOpenBillerFIle;
+        private System.Windows.Forms.Button btnOpenBillerFile;
         private System.Windows.Forms.DataGridView dgvBiller;
         private System.Windows.Forms.LinkLabel lnkGeneratePaymentFile;
         private System.Windows.Forms.LinkLabel lnkBillerTemplateFile;

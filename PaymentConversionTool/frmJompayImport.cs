@@ -214,11 +214,11 @@ namespace PaymentConversionTool
             // The Id column is hidden but still bound, and it links the grid row back to its list
             // entry.
             string id = dgvBiller.Rows[rindex].Cells["Id"].Value.ToString();
-            FrmImportUpdateJompayBiller fupb = new FrmImportUpdateJompayBiller(id);
+            FrmImportUpdateJompayBiller editForm = new FrmImportUpdateJompayBiller(id);
             // The dialog receives the same list object, so whatever it changes in the list is what
             // the re-check below sees.
-            fupb.ActiveRecordList = ImportBillerList;
-            fupb.ShowDialog();
+            editForm.ActiveRecordList = ImportBillerList;
+            editForm.ShowDialog();
         }
 
         private void EnableBillerImport(int result)
@@ -308,7 +308,7 @@ namespace PaymentConversionTool
             {
                 // Codes already marked ready in this pass, so a code given twice in the file is
                 // taken once.
-                List<string> bbr = new List<string>();
+                List<string> seenCodes = new List<string>();
                 foreach (JompayBillerImport rec in reclist)
                 {
                     // Rows with an empty code are left untouched, so they keep whatever status and
@@ -319,14 +319,14 @@ namespace PaymentConversionTool
                         // and the re-check after an edit compare against the billers stored at
                         // that moment.
                         JompayBiller dup = BillerRecordList.FirstOrDefault(c => c.BillerCode == rec.BillerCode);
-                        if (dup != null || bbr.IndexOf(rec.BillerCode) >= 0)
+                        if (dup != null || seenCodes.IndexOf(rec.BillerCode) >= 0)
                         {
                             rec.ImportStatus = ErrBillerCodeExist;
                             rec.Import = false;
                         }
                         else
                         {
-                            bbr.Add(rec.BillerCode);
+                            seenCodes.Add(rec.BillerCode);
                             rec.Import = true;
                             rec.ImportStatus = MsgReadyImport;
                             valid++;
@@ -519,7 +519,7 @@ namespace PaymentConversionTool
             int valid = 0;
             if (reclist != null)
             {
-                List<string> bbr = new List<string>();
+                List<string> seenKeys = new List<string>();
                 bool dup = false;
                 foreach (JompayPaymentImport rec in reclist)
                 {
@@ -528,11 +528,11 @@ namespace PaymentConversionTool
                         dup = false;
                         string chkstr = string.Format("{0}\t{1}\t{2}", rec.BillerCode, rec.RRN1, rec.RRN2);
                         // The first row with a given key is accepted and every later one is
-                        // flagged. bbr is rebuilt on each call, so after an edit all rows are
+                        // flagged. seenKeys is rebuilt on each call, so after an edit all rows are
                         // judged again in file order.
-                        if (bbr.IndexOf(chkstr) < 0)
+                        if (seenKeys.IndexOf(chkstr) < 0)
                         {
-                            bbr.Add(chkstr);
+                            seenKeys.Add(chkstr);
                         }
                         else // mark as dup
                         {
@@ -541,8 +541,8 @@ namespace PaymentConversionTool
 
                         // Checks run in a fixed order: unknown code, then repeated key, then upper
                         // limit, then lower limit. A row reports only the first failure it meets.
-                        JompayBiller rb = BillerRecordList.FirstOrDefault(c => c.BillerCode == rec.BillerCode);
-                        if (rb == null)
+                        JompayBiller biller = BillerRecordList.FirstOrDefault(c => c.BillerCode == rec.BillerCode);
+                        if (biller == null)
                         {
                             rec.ImportStatus = ErrBillerCodeInvalid;
                             rec.Import = false;
@@ -551,33 +551,33 @@ namespace PaymentConversionTool
                         {
                             // Once the code is known, the stored biller name replaces the name
                             // given in the file.
-                            rec.BillerName = rb.BillerName;
+                            rec.BillerName = biller.BillerName;
                             rec.ImportStatus = ErrImportDupRec;
                             rec.Import = false;
                         }
                         else
                         {
                             decimal amt = 0;
-                            string biltp = "";
+                            string limitType = "";
                             // On failure the out values carry the limit and the bracketed label
                             // for the status text. The limit is formatted with two decimals in the
                             // current culture's number format.
-                            if (!CommonHelper.ValidatePaymentUpperAmount(rec.Amount, rb, out amt, out biltp))
+                            if (!CommonHelper.ValidatePaymentUpperAmount(rec.Amount, biller, out amt, out limitType))
                             {
-                                rec.BillerName = rb.BillerName;
-                                rec.ImportStatus = string.Format(ErrAmountExceedMax, amt.ToString("N2"), biltp);
+                                rec.BillerName = biller.BillerName;
+                                rec.ImportStatus = string.Format(ErrAmountExceedMax, amt.ToString("N2"), limitType);
                                 rec.Import = false;
                             }
-                            else if (!CommonHelper.ValidatePaymentLowerAmount(rec.Amount, rb, out amt, out biltp))
+                            else if (!CommonHelper.ValidatePaymentLowerAmount(rec.Amount, biller, out amt, out limitType))
                             {
-                                rec.BillerName = rb.BillerName;
-                                rec.ImportStatus = string.Format(ErrAmountLessMin, amt.ToString("N2"), biltp);
+                                rec.BillerName = biller.BillerName;
+                                rec.ImportStatus = string.Format(ErrAmountLessMin, amt.ToString("N2"), limitType);
                                 rec.Import = false;
                             }
                             else
                             {
                                 rec.Import = true;
-                                rec.BillerName = rb.BillerName;
+                                rec.BillerName = biller.BillerName;
                                 rec.ImportStatus = MsgReadyImport;
                                 valid++;
                             }
@@ -632,9 +632,9 @@ namespace PaymentConversionTool
         private void EditPaymentRecord(int rowindex)
         {
             string id = dgvPayment.Rows[rowindex].Cells["Id"].Value.ToString();
-            FrmImportUpdateJompayBillPayment fupb = new FrmImportUpdateJompayBillPayment(id);
-            fupb.ActiveRecordList = ImportPaymentList;
-            fupb.ShowDialog();
+            FrmImportUpdateJompayBillPayment editForm = new FrmImportUpdateJompayBillPayment(id);
+            editForm.ActiveRecordList = ImportPaymentList;
+            editForm.ShowDialog();
         }
         #endregion
 

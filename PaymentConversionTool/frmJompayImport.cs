@@ -40,7 +40,7 @@ namespace PaymentConversionTool
         List<JompayPaymentImport> ImportPaymentList;
         char ImportSeparator = '\t';
         bool BPaymentImported = false, BBillerImported = false;
-        decimal MaxAmount = 1000000;
+        decimal MaxAmount = Globals.JompayTxnLimit;
 
         public frmJompayImport()
         {

@@ -102,12 +102,12 @@ namespace PaymentConversionTool
         {
             try
             {
-                DateTime valuetDate = DateTime.Now;
-                frmExportDetail frm1 = new frmExportDetail();
-                frm1.ShowDialog();
-                valuetDate = frm1.ValueDate;
+                DateTime valueDate = DateTime.Now;
+                frmExportDetail detailForm = new frmExportDetail();
+                detailForm.ShowDialog();
+                valueDate = detailForm.ValueDate;
 
-                if (frm1.DialogResult != DialogResult.OK)
+                if (detailForm.DialogResult != DialogResult.OK)
                     return;
 
                 // Clears the previous preview so it is not mistaken for the new batch if
@@ -117,7 +117,7 @@ namespace PaymentConversionTool
                     ApiResponse result = BRIROREN.Jompay.Data.JompayHelper.GenerateExportData(
                         Globals.ActiveCompany.AccountNumber,
                         Globals.ActiveCompany.CompanyName,
-                        Globals.ActiveCompany.ApplicantEmail, valuetDate);
+                        Globals.ActiveCompany.ApplicantEmail, valueDate);
 
                     if (result.Success)
                     {
@@ -201,18 +201,18 @@ namespace PaymentConversionTool
 
                             JompayPayment jompPayment = new JompayPayment
                             {
-                                ValueDate = valuetDate,
+                                ValueDate = valueDate,
                                 PayType = Globals.ActiveCompany.PayType,
                                 ExportFilename = exportFilename,
                                 ExportDate = DateTime.Now,
                                 UpdatedBy = Globals.UserId,
                                 UpdatedDate = DateTime.Now
                             };
-                            BRIROREN.Jompay.Data.JompayPaymentComponent jmtp = new BRIROREN.Jompay.Data.JompayPaymentComponent();
+                            BRIROREN.Jompay.Data.JompayPaymentComponent paymentComponent = new BRIROREN.Jompay.Data.JompayPaymentComponent();
                             // Reached only after the export file has been written. Every earlier
                             // return leaves the batch identified by guidID without an export
                             // record.
-                            jmtp.UpdateExported(guidID, jompPayment);
+                            paymentComponent.UpdateExported(guidID, jompPayment);
                             WFormHelper.SetJompayStatusLabel(this, "Payment data exported to " + Path.GetFileName(exportFilename));
 
 
@@ -268,9 +268,9 @@ namespace PaymentConversionTool
             // decided by the exit code in the caller, not by this output.
             if (!gpgProcess.StandardError.EndOfStream)
             {
-                string sroutput = gpgProcess.StandardError.ReadLine();
-                logger.LogWarning("GPG Cmd ErrorOut: " + sroutput, "btnExportJompay_Click");
-                Debug.WriteLine(sroutput);
+                string stdErrorMsg = gpgProcess.StandardError.ReadLine();
+                logger.LogWarning("GPG Cmd ErrorOut: " + stdErrorMsg, "btnExportJompay_Click");
+                Debug.WriteLine(stdErrorMsg);
             }
             return gpgProcess;
         }

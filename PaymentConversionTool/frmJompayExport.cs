@@ -129,7 +129,6 @@ namespace PaymentConversionTool
                         {
                             string guidID = strData[0];
                             string formattedData = strData[1];
-                            string JompChargeAcct = strData[2];
                             decimal totalPayamt = Convert.ToDecimal(strData[3]);
                             // A zero total stops the export before the preview is filled, so the
                             // box stays empty from the clear above.

@@ -444,23 +444,23 @@ namespace PaymentConversionTool
 
                 List<Autodebit> reclist = clist.Where(x => x.CompanyName == Globals.ActiveCompany.CompanyName).ToList();
 
-                decimal consentTotalAmt = 0;
+                decimal paymentTotalAmt = 0;
                 List<int> reclistIds = new List<int>();
                 foreach (Autodebit rec in reclist)
                 {
-                    consentTotalAmt += rec.Amount.Value;
+                    paymentTotalAmt += rec.Amount.Value;
                     reclistIds.Add(rec.Id);
                 }
 
-                if (consentTotalAmt == 0)
+                if (paymentTotalAmt == 0)
                 {
-                    WFormHelper.ErrorDialog($"Total payment amount of [{consentTotalAmt.ToString("N2")}] indicates no payment made.\r\n\r\nFile was not exported.");
+                    WFormHelper.ErrorDialog($"Total payment amount of [{paymentTotalAmt.ToString("N2")}] indicates no payment made.\r\n\r\nFile was not exported.");
                     return;
                 }
 
-                if (consentTotalAmt > Globals.ActiveCompany.BankTransferLimit)
+                if (paymentTotalAmt > Globals.ActiveCompany.BankTransferLimit)
                 {
-                    WFormHelper.ErrorDialog($"Total payment amount of [{consentTotalAmt.ToString("N2")}] exceeds company transfer limit of [{Globals.ActiveCompany.BankTransferLimit.ToString("N2")}].\r\n\r\nFile was not exported.");
+                    WFormHelper.ErrorDialog($"Total payment amount of [{paymentTotalAmt.ToString("N2")}] exceeds company transfer limit of [{Globals.ActiveCompany.BankTransferLimit.ToString("N2")}].\r\n\r\nFile was not exported.");
                     return;
                 }
 
@@ -612,11 +612,11 @@ namespace PaymentConversionTool
                 File.WriteAllText(TmpFileName, exportdata);
 
                 //recipient = 'mygiro_normal' for MyGiro
-                String _pubKey = "mygiro_normal";
+                String pubKey = "mygiro_normal";
 
                 // gpg reads TmpFileName, so the temp file is written before this call and deleted
                 // only after it.
-                Process process = StartGPGProcess(exportFilename, GPGexeFile, _pubKey);
+                Process process = StartGPGProcess(exportFilename, GPGexeFile, pubKey);
                 int exitCode = process.ExitCode;
                 process.Dispose();
 

@@ -249,7 +249,7 @@ namespace PaymentConversionTool
             var rtnUpdate = RPPHelper.UpdateDuitNowTransferExported(recIdList, updateRec);
             if (!rtnUpdate.Success)
             {
-                WFormHelper.ErrorDialog($"{exportFilepath} - Error: {"Failed to update database records. Please contact Administrator."}");
+                WFormHelper.ErrorDialog($"{exportFilepath} - Error: Failed to update database records. Please contact Administrator.");
                 return "";
             }
                 
@@ -406,7 +406,7 @@ namespace PaymentConversionTool
             var rtnUpdate = RPPHelper.UpdateConsentRegistrationExported(recIdList, updateRec);
             if (!rtnUpdate.Success)
             {
-                WFormHelper.ErrorDialog($"{exportFilepath} - Error: {"Failed to update database records. Please contact Administrator."}");
+                WFormHelper.ErrorDialog($"{exportFilepath} - Error: Failed to update database records. Please contact Administrator.");
                 return "";
             }
                 
@@ -579,7 +579,7 @@ namespace PaymentConversionTool
             var rtnUpdate = RPPHelper.UpdateAutoDebitPaymentExported(recIdList, updateRec);
             if (!rtnUpdate.Success)
             {
-                WFormHelper.ErrorDialog($"{exportFilepath} - Error: {"Failed to update database records. Please contact Administrator."}");
+                WFormHelper.ErrorDialog($"{exportFilepath} - Error: Failed to update database records. Please contact Administrator.");
                 return "";
             }
                 
@@ -604,7 +604,7 @@ namespace PaymentConversionTool
                 String GPGexeFile = Globals.GPGPath + "gpg.exe";
                 if (!File.Exists(GPGexeFile))
                 {
-                    WFormHelper.ErrorDialog(("File not found : " + GPGexeFile));
+                    WFormHelper.ErrorDialog("File not found : " + GPGexeFile);
                     return false;
                 }
 

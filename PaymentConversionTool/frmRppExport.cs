@@ -445,11 +445,9 @@ namespace PaymentConversionTool
                 List<Autodebit> reclist = clist.Where(x => x.CompanyName == Globals.ActiveCompany.CompanyName).ToList();
 
                 decimal paymentTotalAmt = 0;
-                List<int> reclistIds = new List<int>();
                 foreach (Autodebit rec in reclist)
                 {
                     paymentTotalAmt += rec.Amount.Value;
-                    reclistIds.Add(rec.Id);
                 }
 
                 if (paymentTotalAmt == 0)

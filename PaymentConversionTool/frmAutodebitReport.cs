@@ -100,13 +100,13 @@ namespace PaymentConversionTool
                 // as value date, a blank filename and merchant, and a zero total.
                 if (datalist != null && datalist.Count() > 0 && objTotalAmount == 0)
                 {
-                    foreach (var obj in datalist)
+                    foreach (var rec in datalist)
                     {
                         // A null amount adds nothing to the total, but the record still counts in
                         // TotalTransaction. For example, amounts 10.00, null and 5.50 give a total
                         // of 15.50 over 3 transactions.
-                        if (obj.Amount != null)
-                            objTotalAmount += obj.Amount ?? decimal.Zero;
+                        if (rec.Amount != null)
+                            objTotalAmount += rec.Amount ?? decimal.Zero;
                     }
                     objValueDate = datalist.First().ValueDate.Value;
                     objFileName = $"Filename : {datalist.First().ExportFilename}";
@@ -262,19 +262,19 @@ namespace PaymentConversionTool
         {
             try
             {
-                var OpenFileDialog1 = new OpenFileDialog()
+                var ofd = new OpenFileDialog()
                 {
                     Title = "Open DuitNow AutoDebit Upload File",
                     Filter = "CSV files | *.csv | All files | *.*",
                     FileName = "RDB*.csv"
                 };
-                if (OpenFileDialog1.ShowDialog() == DialogResult.OK)
+                if (ofd.ShowDialog() == DialogResult.OK)
                 {
-                    ExportFileName = OpenFileDialog1.FileName;
+                    ExportFileName = ofd.FileName;
 
-                    bool isSignatureIncluded = false;
+                    bool isDecrypted = false;
                     string tmpTextFile = "";
-                    string[] allLines = File.ReadAllLines(OpenFileDialog1.FileName);
+                    string[] allLines = File.ReadAllLines(ofd.FileName);
 
                     // Only a file whose first line is exactly the armored PGP header is decrypted.
                     // Any other content is read as plain CSV.
@@ -286,7 +286,7 @@ namespace PaymentConversionTool
                             WFormHelper.ErrorDialog($"Decoding Payment File failed with code {returnCode}");
                             return;
                         }
-                        isSignatureIncluded = true;
+                        isDecrypted = true;
                         // The decrypted lines are written to a uniquely named temp CSV because the
                         // reader takes a path. The original file name is still passed as the
                         // second argument.
@@ -294,7 +294,7 @@ namespace PaymentConversionTool
                         File.WriteAllLines(tmpTextFile, allLines);
                     }
 
-                    var apiResponse = RPPHelper.ReadAutoDebitPaymentExportedData(isSignatureIncluded ? tmpTextFile : ExportFileName, ExportFileName);
+                    var apiResponse = RPPHelper.ReadAutoDebitPaymentExportedData(isDecrypted ? tmpTextFile : ExportFileName, ExportFileName);
                     // For a plain file tmpTextFile is still empty and File.Exists returns false
                     // for it, so only the decrypted copy is deleted.
                     if (File.Exists(tmpTextFile))

@@ -278,7 +278,7 @@ namespace PaymentConversionTool
 
                     // Only a file whose first line is exactly the armored PGP header is decrypted.
                     // Any other content is read as plain CSV.
-                    if (allLines.Length != 0 && allLines[0] == "-----BEGIN PGP MESSAGE-----")
+                    if (allLines.Length != 0 && allLines[0] == Globals.GPGHeader)
                     {
                         int returnCode = RPPHelper.DecryptPaymentFile(ExportFileName, out allLines);
                         if (returnCode != 0)

@@ -750,11 +750,10 @@ namespace PaymentConversionTool
 
         private void ExportPaymentSample()
         {
-            string filename = FilePaymentExport;
             // yyMMdd gives a six-digit stamp with the year first, so generated names sort by day.
             SaveFileDialog dlg = new SaveFileDialog
             {
-                FileName = string.Format(filename, DateTime.Now.ToString("yyMMdd"))
+                FileName = string.Format(FilePaymentExport, DateTime.Now.ToString("yyMMdd"))
             };
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -789,10 +788,9 @@ namespace PaymentConversionTool
 
         private void ExportBiller()
         {
-            string filename = FileBillerExport;
             SaveFileDialog dlg = new SaveFileDialog
             {
-                FileName = string.Format(filename, DateTime.Now.ToString("yyMMdd"))
+                FileName = string.Format(FileBillerExport, DateTime.Now.ToString("yyMMdd"))
             };
             if (dlg.ShowDialog() == DialogResult.OK)
             {

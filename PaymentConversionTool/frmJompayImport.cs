@@ -777,7 +777,7 @@ namespace PaymentConversionTool
         {
             try
             {
-                ExportBiller();
+                ExportBillerSample();
             }
             catch(Exception ex)
             {
@@ -786,7 +786,7 @@ namespace PaymentConversionTool
             }
         }
 
-        private void ExportBiller()
+        private void ExportBillerSample()
         {
             SaveFileDialog dlg = new SaveFileDialog
             {

@@ -22,8 +22,6 @@ namespace PaymentConversionTool
         /// records.
         /// </summary>
         public IEnumerable<Autodebit> ExternalDataList;
-        private string CompanyName;
-        private string CompanyEmail;
         private string ExportFileName;
         private decimal GrandAmount;
         private AutoDebitPaymentReport objRpt;

@@ -5,16 +5,16 @@ namespace BRIROREN.Common.Interface
     /// </summary>
     public interface ICommonInterface
     {
-        ApiResponse AddSetting(ApplicationParameter parameter);
-        ApiResponse DeleteSetting(ApplicationParameter parameter);
+        ApiResponse AddSetting(ApplicationParameter _rec);
+        ApiResponse DeleteSetting(ApplicationParameter _rec);
         ApiResponse GetSetting();
-        ApiResponse GetSetting(string id);
-        ApiResponse UpdateSetting(ApplicationParameter parameter);
+        ApiResponse GetSetting(string _id);
+        ApiResponse UpdateSetting(ApplicationParameter _rec);
 
-        ApiResponse AddUser(ApplicationUser user);
-        ApiResponse DeleteUser(ApplicationUser user);
+        ApiResponse AddUser(ApplicationUser _rec);
+        ApiResponse DeleteUser(ApplicationUser _rec);
         ApiResponse GetUser();
-        ApiResponse GetUser(string id);
-        ApiResponse UpdateUser(ApplicationUser user);
+        ApiResponse GetUser(string _id);
+        ApiResponse UpdateUser(ApplicationUser _rec);
     }
 }
